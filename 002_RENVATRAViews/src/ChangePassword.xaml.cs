@@ -1,0 +1,119 @@
+using System;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RENVATRA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ChangePassword : ContentPage
+    {
+        private string API_DOMAIN = "http://api.lakeside.example/RENVATRA/";
+        public ChangePassword()
+        {
+            InitializeComponent();
+            IsBusy = false;
+
+            string UserName = Preferences.Get("UserName", string.Empty);
+            txtUserName.Text= UserName;
+            txtUserName.IsEnabled = false;
+        }
+        async Task<bool> ValidateEntry()
+        {
+            try
+            {
+                if (txtPassword.Text == "" || txtPassword.Text.Length < 2)
+                {
+                    await DisplayAlert("Alert", "Password/PIN Not Entered..", "OK");
+                    txtPassword.Focus();
+                    return false;
+                }
+
+                if (txtNewPassword.Text == "" || txtNewPassword.Text.Length < 4)
+                {
+                    await DisplayAlert("Alert", "New Password/PIN Not Entered (Minimum Password Length is 4 characters)", "OK");
+                    txtNewPassword.Focus();
+                    return false;
+                }
+                else
+                {
+                    string str = txtNewPassword.Text;                   
+                    if (str.Contains("'") || str.Contains("/") || str.Contains(@"\") || str.Contains("#") )
+                    {
+                        await DisplayAlert("Alert", "New Password/PIN conatins special characters like (','',/ etc)", "OK");
+                        txtNewPassword.Focus();
+                        return false;
+                    }
+                }
+
+            }
+            catch
+            {
+                await DisplayAlert("Alert", "Password/PIN Not Entered..", "OK");
+                txtPassword.Focus();
+                return false;
+            }
+            return true;
+        }
+        async void BtnSubmit_Clicked(object sender, EventArgs e)
+        {
+            IsBusy = true;
+            if (await ValidateEntry())
+            {
+                IsBusy = true;
+                btnSubmit.IsEnabled = false;
+                bool IsChanged = false;
+                System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
+                string api_url = API_DOMAIN + "api/Registrations";
+                int RegID = Convert.ToInt16(Preferences.Get("RegID", 0));
+
+                await Task.Run(() =>
+                {
+                    var postData = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>
+                    {
+                        new System.Collections.Generic.KeyValuePair<string, string>("RegID", RegID.ToString()),
+                        new System.Collections.Generic.KeyValuePair<string, string>("Password", txtPassword.Text),
+                        new System.Collections.Generic.KeyValuePair<string, string>("NewPassword", txtNewPassword.Text)
+
+                };
+                    api_url += "?RegID=" + RegID + "&Password=" + Uri.EscapeDataString(txtPassword.Text) + "&NewPassword=" + Uri.EscapeDataString(txtNewPassword.Text);
+
+                    var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, api_url)
+                    {
+                        Content = new System.Net.Http.FormUrlEncodedContent(postData)
+                    };
+                    var response = client.PostAsync(api_url, request.Content);
+
+                    response.GetAwaiter().GetResult();
+                    if (response.Result.IsSuccessStatusCode)
+                    {
+                        IsChanged = true;
+
+                    }
+                });
+
+                if (IsChanged)
+                {
+                    IsBusy = false;
+                    await DisplayAlert("Confirmation..", "Your Lakeside Cooperative Mobile Login Password Changed Successfully..", "OK");
+                    var _login = new LoginPage();
+                    Application.Current.MainPage = new NavigationPage(_login);
+                }
+                else
+                {
+                   await DisplayAlert("Alert", "Invalid User Name/Password", "OK");
+                }
+                IsBusy = false;
+                btnSubmit.IsEnabled = true;
+
+            }
+        }
+
+        private void BtnLogin_Clicked(object sender, EventArgs e)
+        {
+            var _login = new LoginPage();
+            Application.Current.MainPage = new NavigationPage(_login);
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Net.Http;
+using RENVATRA.Models;
+using Newtonsoft.Json;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Essentials;
+
+namespace RENVATRA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Schemes : ContentPage
+    {
+        /// <summary>
+        /// Filled only by a successful GetMasterItems call and then used as the grid's ItemsSource;
+        /// stays null when the fetch fails.
+        /// </summary>
+        public ObservableCollection<SchemeMaster> MasterItems { get; set; }
+
+        string API_DOMAIN   = "http://api.schemes.example/RENVATRA/";
+        
+        public Schemes()
+        {
+            InitializeComponent();
+
+            int RegID = 0;
+
+            try
+            {
+                // Convert.ToInt16 throws OverflowException for a stored RegID above 32767, and the
+                // catch then leaves RegID at 0, so the page shows the all-agents list.
+                RegID = Convert.ToInt16(Xamarin.Essentials.Preferences.Get("RegID", 0));
+            }
+            catch
+            {
+
+            }
+
+            // A RegID of 0 means no logged-in agent: the page asks for the AGENTS scheme type
+            // rather than one agent's schemes.
+            if (RegID == 0)
+            {
+                GetMasterItems(false);
+
+                lblReportTitle.Text = "List Of Schemes";
+            }
+            else
+            {
+                GetMasterItems(true);
+
+                string ProfileName = Xamarin.Essentials.Preferences.Get("ProfileName", string.Empty);
+
+                lblReportTitle.Text = "List Of Schemes for Agent : " + ProfileName;
+            }
+        }
+
+        private void ToolbarItem_Clicked(object sender, EventArgs e)
+        {
+            var page = new MainPage();
+
+            Application.Current.MainPage = new NavigationPage(page);
+        }
+
+        public ObservableCollection<SchemeMaster> GetMasterItems(bool AgentWise)
+        {
+            ObservableCollection<SchemeMaster> results = null;
+
+            try
+            {
+                String myUri = "";
+                int RegID = 0;
+
+                if (AgentWise == true)
+                {
+                    // Unlike the constructor, this conversion is not wrapped on its own; an
+                    // out-of-range RegID falls to the outer catch and the grid stays empty.
+                    RegID = Convert.ToInt16(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                    myUri = API_DOMAIN + "api/SchemeMasters?RegID=" + RegID + "&BranchCode=ALL&SchemeType=ALL";
+                }
+                else
+                {
+                    myUri = API_DOMAIN + "api/SchemeMasters?BranchCode=ALL&SchemeType=AGENTS";
+                }
+
+                var request = new HttpRequestMessage(HttpMethod.Get, myUri);
+
+                var client = new HttpClient();
+
+                // Blocking on .Result runs the request synchronously from the constructor, so the
+                // page is not shown until the response arrives or fails.
+                using (HttpContent content = client.GetAsync(request.RequestUri).Result.Content)
+                {
+                    results = JsonConvert.DeserializeObject<ObservableCollection<SchemeMaster>>(content.ReadAsStringAsync().Result);
+                }
+
+                MasterItems = new ObservableCollection<SchemeMaster>();
+
+                List<SchemeMaster> listResults = results.ToList();
+
+                foreach (SchemeMaster results1 in listResults)
+                {
+                    MasterItems.Add(new SchemeMaster
+                    {
+                        scheCode = results1.scheCode,
+                        scheName = results1.scheName,
+                        BranchPNTR = results1.BranchPNTR,
+                        EntryStatus = results1.EntryStatus,
+                        scheRemarks1 = results1.scheRemarks1
+                    });
+                }
+
+                dgReport.ItemsSource = MasterItems;
+
+                return results;
+            }
+            catch (Exception)
+            {
+                // Any failure, including a null body where ToList throws, returns null without
+                // touching dgReport.ItemsSource.
+                return null;
+            }
+        }
+    }
+}
