@@ -20,7 +20,7 @@ namespace RENVATRA.Views
         /// </summary>
         public ObservableCollection<BranchMaster> MasterItems { get; set; }
 
-        string API_DOMAIN = "http://api.example/mobile/";
+        string API_DOMAIN = App.API_DOMAIN;
 
         public Branches()
 	{

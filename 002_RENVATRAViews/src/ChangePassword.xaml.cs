@@ -9,7 +9,7 @@ namespace RENVATRA.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChangePassword : ContentPage
     {
-        private string API_DOMAIN = "http://api.lakeside.example/RENVATRA/";
+        private string API_DOMAIN = App.API_DOMAIN;
         public ChangePassword()
         {
             InitializeComponent();

@@ -22,7 +22,7 @@ namespace RENVATRA.Views
         public ObservableCollection<AgentCollectionHistory> AcceptedCollectionList { get; set; }
         public ObservableCollection<AgentCollectionHistory> AccountedCollectionList { get; set; }
         public ObservableCollection<MonthOfTrans> MonthList { get; set; }
-        private string API_DOMAIN = "http://api.collections.example/RENVATRA/";
+        private string API_DOMAIN = App.API_DOMAIN;
         public CollectionHistory()
         {
             InitializeComponent();

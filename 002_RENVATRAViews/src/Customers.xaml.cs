@@ -72,7 +72,7 @@ namespace RENVATRA.Views
         /// <summary>
         /// The base ends with a slash, and every path below is appended without a leading one.
         /// </summary>
-        readonly string API_DOMAIN = "https://api.collections.example/RENVATRA/";
+        readonly string API_DOMAIN = App.API_DOMAIN;
 
         /// <summary>
         /// Returns the branch code of the logged-in agent, using the stored BankCode as the agent

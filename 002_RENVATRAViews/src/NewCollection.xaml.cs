@@ -25,7 +25,7 @@ namespace RENVATRA.Views
         public ObservableCollection<CollectionType> CollectionTypeList { get; set; }
         public ObservableCollection<CollectionType> SearchByList { get; set; }
         #endregion
-        private string API_DOMAIN = "http://api.collection-portal.example/RENVATRA/";
+        private string API_DOMAIN = App.API_DOMAIN;
         public NewCollection()
         {
             InitializeComponent();

@@ -20,7 +20,7 @@ namespace RENVATRA.Views
         /// </summary>
         public ObservableCollection<SchemeMaster> MasterItems { get; set; }
 
-        string API_DOMAIN   = "http://api.schemes.example/RENVATRA/";
+        string API_DOMAIN   = App.API_DOMAIN;
         
         public Schemes()
         {

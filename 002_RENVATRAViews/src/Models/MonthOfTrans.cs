@@ -1,0 +1,8 @@
+namespace RENVATRA.Models
+{
+    public class MonthOfTrans
+    {
+        public int MonthOf { get; set; }
+        public string MonthName { get; set; }
+    }
+}

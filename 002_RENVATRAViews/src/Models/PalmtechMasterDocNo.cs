@@ -1,0 +1,7 @@
+namespace RENVATRA.Models
+{
+    public class PalmtechMasterDocNo
+    {
+        public int patmAccountTableSettingsPNTR { get; set; }
+    }
+}
