@@ -53,6 +53,7 @@ namespace RENVATRA.Views {
                     // what shows.
                     lblProfileName.Text = item.ProfileName;
                     lblDesignation.Text = item.Designation;
+                    lblPhone.Text = item.PhNo1;
                     lblEducationDetails.Text = item.EducationDetails;
 
                     lblBranch.Text = item.BranchName;
