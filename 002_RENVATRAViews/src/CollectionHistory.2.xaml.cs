@@ -80,11 +80,8 @@ namespace RENVATRA.Views
                         // The Substring throws on an account number shorter than 4 characters, and
                         // the catch then makes the whole method return null.
                         CustNo = _AgentCollection.patmAccountNo.Substring((_AgentCollection.patmAccountNo.Length - 4), 4);
-                        // The entry date is reduced to a "dd-MM-yy" string and then parsed back
-                        // with Convert.ToDateTime further down. The time of day is dropped, so the
-                        // grid sort groups rows by day. The parse uses the device culture, so the
-                        // round trip only works where that culture reads dd-MM-yy, and on any
-                        // other culture the day and month can swap or the parse can throw.
+                        // The entry date is shown as a "dd-MM-yy" string, and each row keeps it
+                        // without the time of day, so the grid sort groups rows by day.
                         _D = _AgentCollection.EntryDate.ToString("dd-MM-yy");
                         // The running total is summed over every row the service returns, before
                         // any sorting. Because it is a decimal, amounts add exactly. An empty list
@@ -111,7 +108,7 @@ namespace RENVATRA.Views
                             patmRemark1 = _D,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
-                            EntryDate = Convert.ToDateTime(_D)
+                            EntryDate = _AgentCollection.EntryDate.Date
                         });
                     }
                     // The grid is bound to the sorted sequence, not to the ObservableCollection
@@ -164,7 +161,7 @@ namespace RENVATRA.Views
                             patmRemark1 = _D,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
-                            EntryDate = Convert.ToDateTime(_D)
+                            EntryDate = _AgentCollection.EntryDate.Date
                         });
                     }
                     dgAccepted.ItemsSource = AcceptedCollectionList.OrderBy(x => x.EntryDate);
@@ -253,7 +250,7 @@ namespace RENVATRA.Views
                             patmRemark1 = _D,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
-                            EntryDate = Convert.ToDateTime(_D)
+                            EntryDate = _AgentCollection.EntryDate.Date
                         });
                     }
                     dgReport.ItemsSource = PendingCollectionList.OrderBy(x => x.EntryDate);
@@ -302,7 +299,7 @@ namespace RENVATRA.Views
                             patmRemark1 = _D,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
-                            EntryDate = Convert.ToDateTime(_D)
+                            EntryDate = _AgentCollection.EntryDate.Date
                         });
                     }
                     dgAccepted.ItemsSource = AcceptedCollectionList.OrderBy(x => x.EntryDate);
@@ -369,7 +366,7 @@ namespace RENVATRA.Views
                             patmRemark1 = _D,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
-                            EntryDate = Convert.ToDateTime(_D)
+                            EntryDate = _AgentCollection.EntryDate.Date
                         });
                     }
                     // The history grid and its total are bound the same way as the other two tabs.

@@ -81,7 +81,7 @@ public static class Api
                 ["patmRemittanceAmount"] = amount,
                 ["patmRemark1"] = Query(r, "Remarks"),
                 ["patmStatus"] = "Pending",
-                ["EntryDate"] = DateTime.Now
+                ["EntryDate"] = DateTime.Now.ToString("s")
             });
             return Results.Ok();
         });

@@ -73,8 +73,9 @@ namespace RENVATRA.Tests
             return Until(() => { lock (alerts) return alerts.Skip(count).FirstOrDefault(); });
         }
 
-        protected static T Get<T>(Element page, string name) where T : class =>
-            page.FindByName<T>(name) ?? (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(page);
+        /// <summary>The page's control of that name: its XAML x:Name, or its field where code builds it.</summary>
+        protected static T Get<T>(Element page, string name) =>
+            (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
 
         protected static IEnumerable<T> All<T>(Element element) =>
             new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(All<Element>)).OfType<T>();

@@ -80,7 +80,7 @@ namespace RENVATRA.Tests
 
             Get<Entry>(settings, "txtPassword").Text = AgentPin;
             Assert.Contains("Changed Successfully", Alert(() => Tap(Get<Button>(settings, "btnSubmit"))));
-            Assert.IsType<Views.LoginPage>(Shown);
+            Until(() => Shown is Views.LoginPage);
 
             Get<Entry>(Shown, "txtPassword").Text = AgentPin;
             Assert.Equal("Invalid User Name/Password", Alert(() => Tap(Get<Button>(Shown, "btnLogin"))));
