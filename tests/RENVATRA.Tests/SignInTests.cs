@@ -27,10 +27,11 @@ namespace RENVATRA.Tests
         }
 
         [Fact]
-        public void WrongOrEmptyPinAlertsAndStaysOnLogin()
+        public void WrongOrEmptyPinOrNoServerAlertsAndStaysOnLogin()
         {
-            foreach (var pin in new[] { "9999", null })
+            foreach (var (pin, server) in new[] { ("9999", App.API_DOMAIN), (null, App.API_DOMAIN), (AgentPin, "http://127.0.0.1:1/RENVATRA/") })
             {
+                App.API_DOMAIN = server;
                 Get<Entry>(Shown, "txtPassword").Text = pin;
                 Assert.Equal("Invalid User Name/Password", Alert(() => Tap(Get<Button>(Shown, "btnLogin"))));
                 Assert.IsType<Views.LoginPage>(Shown);
