@@ -37,6 +37,7 @@ namespace RENVATRA.Tests
             var file = Path.GetTempFileName();
             File.WriteAllText(file, data);
             api = Api.Create(file, "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning");
+            File.Delete(file);
             api.StartAsync().Wait();
             App.API_DOMAIN = api.Urls.First() + "/RENVATRA/";
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => { lock (alerts) alerts.Add(alert.Message); });
