@@ -79,6 +79,7 @@ namespace RENVATRA.Tests
             Assert.Equal("Invalid User Name/Password", Alert(() => Tap(Get<Button>(settings, "btnSubmit"))));
 
             Get<Entry>(settings, "txtPassword").Text = AgentPin;
+            Until(() => Get<Button>(settings, "btnSubmit").IsEnabled);
             Assert.Contains("Changed Successfully", Alert(() => Tap(Get<Button>(settings, "btnSubmit"))));
             Until(() => Shown is Views.LoginPage);
 
