@@ -16,7 +16,7 @@ namespace RENVATRA.Tests
         {
             SignIn(AgentPin);
             var page = Shown;
-            Assert.Equal("DAILY DEPOSIT[DD01]", Get<Picker>(page, "drpScheme").SelectedItem is Models.SchemeMaster scheme ? scheme.scheName : null);
+            Assert.Equal("DAILY DEPOSIT[DD01]", Get<Picker>(page, "drpScheme").Items[Get<Picker>(page, "drpScheme").SelectedIndex]);
             Assert.Equal("RAVI", Get<Picker>(page, "drpAgent").Items[Get<Picker>(page, "drpAgent").SelectedIndex]);
             Assert.Equal(new[] { "DD", "RD", "SB" }, Get<Picker>(page, "drpType").Items);
             Assert.Equal("Collection Date :" + DateTime.Now.ToString("dd-MMM-yyyy"), Get<Label>(page, "lblDate").Text);
