@@ -7,7 +7,7 @@ namespace RENVATRA
     public class App : Application
     {
         // Every page's API_DOMAIN and APIServices read this one setting.
-        public static string API_DOMAIN = Environment.GetEnvironmentVariable("RENVATRA_API_DOMAIN") ?? "http://api.collections.example/RENVATRA/";
+        public static string API_DOMAIN = Environment.GetEnvironmentVariable("RENVATRA_API_DOMAIN") ?? "https://api.collections.example/RENVATRA/";
 
         public App()
         {

@@ -66,32 +66,40 @@ namespace RENVATRA.Views
                 bool IsChanged = false;
                 System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
                 string api_url = API_DOMAIN + "api/Registrations";
-                int RegID = Convert.ToInt16(Preferences.Get("RegID", 0));
+                int RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
 
-                await Task.Run(() =>
+                try
                 {
-                    var postData = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>
+                    await Task.Run(() =>
                     {
-                        new System.Collections.Generic.KeyValuePair<string, string>("RegID", RegID.ToString()),
-                        new System.Collections.Generic.KeyValuePair<string, string>("Password", txtPassword.Text),
-                        new System.Collections.Generic.KeyValuePair<string, string>("NewPassword", txtNewPassword.Text)
+                        var postData = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>
+                        {
+                            new System.Collections.Generic.KeyValuePair<string, string>("RegID", RegID.ToString()),
+                            new System.Collections.Generic.KeyValuePair<string, string>("Password", txtPassword.Text),
+                            new System.Collections.Generic.KeyValuePair<string, string>("NewPassword", txtNewPassword.Text)
 
-                };
-                    api_url += "?RegID=" + RegID + "&Password=" + Uri.EscapeDataString(txtPassword.Text) + "&NewPassword=" + Uri.EscapeDataString(txtNewPassword.Text);
-
-                    var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, api_url)
-                    {
-                        Content = new System.Net.Http.FormUrlEncodedContent(postData)
                     };
-                    var response = client.PostAsync(api_url, request.Content);
+                        // The PINs travel only in the form body, never in the URL.
+                        api_url += "?RegID=" + RegID;
 
-                    response.GetAwaiter().GetResult();
-                    if (response.Result.IsSuccessStatusCode)
-                    {
-                        IsChanged = true;
+                        var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, api_url)
+                        {
+                            Content = new System.Net.Http.FormUrlEncodedContent(postData)
+                        };
+                        var response = client.PostAsync(api_url, request.Content);
 
-                    }
-                });
+                        response.GetAwaiter().GetResult();
+                        if (response.Result.IsSuccessStatusCode)
+                        {
+                            IsChanged = true;
+
+                        }
+                    });
+                }
+                catch
+                {
+                    // An unreachable server leaves IsChanged false, so the alert below is shown.
+                }
 
                 if (IsChanged)
                 {
@@ -107,6 +115,10 @@ namespace RENVATRA.Views
                 IsBusy = false;
                 btnSubmit.IsEnabled = true;
 
+            }
+            else
+            {
+                IsBusy = false;
             }
         }
 

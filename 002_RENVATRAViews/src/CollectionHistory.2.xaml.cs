@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 
 using Newtonsoft.Json;
 
@@ -37,9 +39,9 @@ namespace RENVATRA.Views
                 String SchemeCode = "ALL"; if (drpScheme.SelectedIndex != -1) { foreach (SchemeMaster _scheme in SchemeList.Where(w => w.scheName == drpScheme.Items[drpScheme.SelectedIndex])) { SchemeCode = _scheme.scheCode; } }
                 // Today's lists do not filter by customer, so the account is always sent as "0".
                 String AccNo = "0";
-                // Both ends of the range are today, formatted as a short date in the device
-                // culture. The values go into the query string without URL encoding.
-                string fromDate = DateTime.Today.Date.ToShortDateString(); string toDate = DateTime.Today.Date.ToShortDateString();
+                // Both ends of the range are today, written as "14-Dec-2026" whatever the device
+                // culture, the form the month range below uses too.
+                string fromDate = DateTime.Today.Date.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture); string toDate = DateTime.Today.Date.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture);
 
                 // The user type is read from preferences. An empty value means the user is treated
                 // as a non-agent, so the branch filter is sent as "ALL".
@@ -184,7 +186,7 @@ namespace RENVATRA.Views
         /// with no date range. Any other status loads the accounted list for the chosen month
         /// range, filtered with the history pickers.
         /// </summary>
-        public ObservableCollection<AgentCollectionHistory> GetCollectionHistory(string status)
+        public async Task<ObservableCollection<AgentCollectionHistory>> GetCollectionHistory(string status)
         {
             ObservableCollection<AgentCollectionHistory> _AgentCollectionHistoryList = null;
             try
@@ -217,9 +219,9 @@ namespace RENVATRA.Views
                     HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();
 
-                    using (HttpContent _content = _client.GetAsync(_request.RequestUri).Result.Content)
+                    using (HttpContent _content = (await _client.GetAsync(_request.RequestUri)).Content)
                     {
-                        _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(_content.ReadAsStringAsync().Result);
+                        _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
                     string CustNo=""; string _D="";decimal _F = 0; 
                     PendingCollectionList = new ObservableCollection<AgentCollectionHistory>();
@@ -270,9 +272,9 @@ namespace RENVATRA.Views
                     HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();
 
-                    using (HttpContent _content = _client.GetAsync(_request.RequestUri).Result.Content)
+                    using (HttpContent _content = (await _client.GetAsync(_request.RequestUri)).Content)
                     {
-                        _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(_content.ReadAsStringAsync().Result);
+                        _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
                     string CustNo = ""; string _D = "";  decimal _F = 0;int i = 0;
                     AcceptedCollectionList = new ObservableCollection<AgentCollectionHistory>();
@@ -336,9 +338,9 @@ namespace RENVATRA.Views
                     HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();
 
-                    using (HttpContent _content = _client.GetAsync(_request.RequestUri).Result.Content)
+                    using (HttpContent _content = (await _client.GetAsync(_request.RequestUri)).Content)
                     {
-                        _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(_content.ReadAsStringAsync().Result);
+                        _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
                     string CustNo = ""; string _D = ""; decimal _F = 0;
                     AccountedCollectionList = new ObservableCollection<AgentCollectionHistory>();
@@ -418,15 +420,15 @@ namespace RENVATRA.Views
             catch { }
         }
         /// <summary>
-        /// Picking a customer refreshes both of today's tabs. Each call makes its own blocking
-        /// request in turn.
+        /// Picking a customer refreshes both of today's tabs. Each call awaits its own request
+        /// in turn.
         /// </summary>
-        void DrpCustomer_SelectedIndexChanged(object sender, EventArgs e)
+        async void DrpCustomer_SelectedIndexChanged(object sender, EventArgs e)
         {
             try
             {
-                GetCollectionHistory("Pending");
-                GetCollectionHistory("Accepted");
+                await GetCollectionHistory("Pending");
+                await GetCollectionHistory("Accepted");
             }
             catch { }
         }
@@ -438,23 +440,23 @@ namespace RENVATRA.Views
             }
             catch { }
         }
-        void BtnSearch_Clicked(object sender, EventArgs e)
+        async void BtnSearch_Clicked(object sender, EventArgs e)
         {
             try
             {
                 // Pending is loaded before Accepted. Each call replaces only its own list, grid
                 // and total.
-                GetCollectionHistory("Pending"); GetCollectionHistory("Accepted");
+                await GetCollectionHistory("Pending"); await GetCollectionHistory("Accepted");
             }
             catch { }
         }
-        void BtnSearchH_Clicked(object sender, EventArgs e)
+        async void BtnSearchH_Clicked(object sender, EventArgs e)
         {
             try
             {
                 // Any status other than "Pending" or "Accepted" selects the accounted history
                 // branch. "Accounted" is used only for that purpose.
-                GetCollectionHistory("Accounted");
+                await GetCollectionHistory("Accounted");
             }
             catch { }
         }

@@ -74,7 +74,8 @@ namespace RENVATRA.Views
         {
             int ReturnVal = 30;
             int Year;
-            Year = DateTime.Today.Date.Year - 1+ 1;
+            // February stands under the following year in GetMonthFilter's list.
+            Year = DateTime.Today.Date.Year + 1;
             switch (MonthOf)
             {
                 case 4:
@@ -267,7 +268,7 @@ namespace RENVATRA.Views
             {
                 
                 string URL = "";
-                int RegID = System.Convert.ToInt16(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                int RegID = System.Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
                 string UserID = Xamarin.Essentials.Preferences.Get("BankCode", string.Empty);
                 string UserType = Xamarin.Essentials.Preferences.Get("UserType", string.Empty);
                 URL = API_DOMAIN + "api/AgentMasters?AgentID=" + UserID + "&RegID=" + RegID + "";
@@ -346,7 +347,7 @@ namespace RENVATRA.Views
             try
             {
                 string URL = "";
-                int RegID = System.Convert.ToInt16(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                int RegID = System.Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
                 string BranchCode = "ALL";
                 if (drpBranch.SelectedIndex != -1)
                 {
@@ -418,7 +419,7 @@ namespace RENVATRA.Views
                     }
                 }
                 string UserType = Xamarin.Essentials.Preferences.Get("UserType", string.Empty);
-                int RegID = System.Convert.ToInt16(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                int RegID = System.Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
                 if (UserType.Contains("AGENT"))
                 {
                     URL = API_DOMAIN + "api/SchemeMasters?RegID=" + RegID + "&BranchCode=" + BranchCode + "&SchemeType=AGENTS";

@@ -85,9 +85,7 @@ namespace RENVATRA.Views
             try
             {
                 string AppApiUrl = "";
-                // Convert.ToInt16 throws if the stored RegID exceeds 32767. The catch then returns
-                // the default branch.
-                var RegID = Convert.ToInt16(Preferences.Get("RegID", 0));
+                var RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
                 var txtAgentID = Preferences.Get("BankCode", string.Empty);
                 var UserType = Preferences.Get("UserType", string.Empty);
                 AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=" + txtAgentID + "&RegID=" + RegID + "";
@@ -187,7 +185,7 @@ namespace RENVATRA.Views
                 }
 
                 var UserType = Preferences.Get("UserType", string.Empty);
-                var RegID = Convert.ToInt16(Preferences.Get("RegID", 0));
+                var RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
                 // Agent users also send their RegID, so the service can limit schemes to that
                 // registration.
                 if (UserType.Contains("AGENT"))
@@ -239,7 +237,7 @@ namespace RENVATRA.Views
             try
             {
                 string AppApiUrl = "";
-                var RegID = Convert.ToInt16(Preferences.Get("RegID", 0));
+                var RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
                 string BranchCode = "ALL";
                 if (drpBranch.SelectedIndex != -1)
                 {
@@ -371,7 +369,9 @@ namespace RENVATRA.Views
             }
             catch (Exception)
             {
-                // On any failure the grid keeps whatever rows it showed before.
+                // On any failure the grid is emptied, so no earlier rows stand for this choice.
+                MasterItems = new ObservableCollection<DailyCollectionAgentWiseCustomerList>();
+                dgReport.ItemsSource = MasterItems;
                 return ListItems = null;
             }
         }

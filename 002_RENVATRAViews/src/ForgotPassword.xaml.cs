@@ -53,9 +53,12 @@ namespace RENVATRA.Views
             IsBusy = true;
             if (await ValidateEntry())
             {
-                // IsBusy is cleared only on this path; after a failed check it stays true.
                 IsBusy = false;
                 await DisplayAlert("Alert", "User Credential SMS to your Registerd Mobile No...", "OK");
+            }
+            else
+            {
+                IsBusy = false;
             }
 
         }

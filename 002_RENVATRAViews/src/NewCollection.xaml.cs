@@ -69,7 +69,7 @@ namespace RENVATRA.Views
             try
             {                
                 ResetFields();
-                drpCustomer.Items.Clear();                
+                CustomerList.Clear();                
                 drpAgent.Focus();
             }
             catch { }
@@ -102,7 +102,7 @@ namespace RENVATRA.Views
         {
             if (drpCustomer.SelectedIndex != -1)
             {
-                foreach (var a in CustomerList.Where(w => w.CustomerName == drpCustomer.Items[drpCustomer.SelectedIndex]))
+                foreach (var a in CustomerList.Where((w, i) => i == drpCustomer.SelectedIndex))
                 {
                     txtAmount.Text = "";
                     txtTotal.Text = "Total Amount : 0";
@@ -219,7 +219,7 @@ namespace RENVATRA.Views
             try
             {
                 string api_url = "";
-                int RegID = Convert.ToInt16(Preferences.Get("RegID", 0));
+                int RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
                 var BankCode = Preferences.Get("BankCode", string.Empty);
                 var EntryStatus = Preferences.Get("UserType", string.Empty);
                 api_url = API_DOMAIN + "api/AgentMasters?AgentID=" + BankCode + "&RegID=" + RegID + "" ?? "";
@@ -247,7 +247,7 @@ namespace RENVATRA.Views
             try
             {
                 string api_url = "";
-                int RegID = Convert.ToInt16(Preferences.Get("RegID", 0));
+                int RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
                 var BranchCode = "ALL";
                 if (drpBranch.SelectedIndex != -1)
                 {
@@ -309,7 +309,7 @@ namespace RENVATRA.Views
                     }
                 }
                 string UserType = Preferences.Get("UserType", string.Empty);
-                var RegID = Convert.ToInt16(Preferences.Get("RegID", 0));
+                var RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
                 if (UserType.Contains("AGENT"))
                 {
                     api_url = API_DOMAIN + "api/SchemeMasters?RegID=" + RegID + "&BranchCode=" + BranchCode + "&SchemeType=AGENTS";
@@ -389,11 +389,11 @@ namespace RENVATRA.Views
                 {
                     if (UserType.Contains("AGENT"))
                     {
-                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=AccNo&FilterText=" + FilterAccountNo + "" ?? "";
+                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=AccNo&FilterText=" + Uri.EscapeDataString(FilterAccountNo) + "" ?? "";
                     }
                     else
                     {
-                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=AccNo&FilterText=" + FilterAccountNo + "" ?? "";
+                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=AccNo&FilterText=" + Uri.EscapeDataString(FilterAccountNo) + "" ?? "";
                     }
                 }
                 else if (txtSearch.Text != "")
@@ -402,22 +402,22 @@ namespace RENVATRA.Views
                     {
                         if (UserType.Contains("AGENT"))
                         {
-                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=AccName&FilterText=" + txtSearch.Text + "" ?? "";
+                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=AccName&FilterText=" + Uri.EscapeDataString(txtSearch.Text) + "" ?? "";
                         }
                         else
                         {
-                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=AccName&FilterText=" + txtSearch.Text + "" ?? "";
+                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=AccName&FilterText=" + Uri.EscapeDataString(txtSearch.Text) + "" ?? "";
                         }
                     }
                     else
                     {
                         if (UserType.Contains("AGENT"))
                         {
-                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=MobileNo&FilterText=" + txtSearch.Text + "" ?? "";
+                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=MobileNo&FilterText=" + Uri.EscapeDataString(txtSearch.Text) + "" ?? "";
                         }
                         else
                         {
-                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=MobileNo&FilterText=" + txtSearch.Text + "" ?? "";
+                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=MobileNo&FilterText=" + Uri.EscapeDataString(txtSearch.Text) + "" ?? "";
                         }
                     }
                 }
@@ -470,7 +470,7 @@ namespace RENVATRA.Views
                 if (CustomerList.Count > 0)
                 {
                     drpCustomer.SelectedIndex = 0;
-                    foreach (var a in CustomerList.Where(w => w.CustomerName == drpCustomer.Items[drpCustomer.SelectedIndex]))
+                    foreach (var a in CustomerList.Where((w, i) => i == drpCustomer.SelectedIndex))
                     {
                         txtACCNO.Text = a.AccountNoPNTR;
                     }
@@ -489,82 +489,89 @@ namespace RENVATRA.Views
             bool IsCollected = false;
             HttpClient client = new HttpClient();
             var Chk =await ValidateEntry();
-            IsBusy = true;
+            IsBusy = Chk;
             if (Chk)
             {
                 btnSave.IsEnabled = false;
-                NextCollectionNo();
-                int AgentID = 0;
-                var User_code = Preferences.Get("User_Code", string.Empty);
-                string BranchCode = "ALL";
-                var Agent_Name = "";
-                var CustomerNo = "";
-                int VoucherCode = 3;
-                if (drpBranch.SelectedIndex != -1)
+                try
                 {
-                    foreach (var a in BranchList.Where(w => w.branName == drpBranch.Items[drpBranch.SelectedIndex]))
+                    NextCollectionNo();
+                    int AgentID = 0;
+                    var User_code = Preferences.Get("User_Code", string.Empty);
+                    string BranchCode = "ALL";
+                    var Agent_Name = "";
+                    var CustomerNo = "";
+                    int VoucherCode = 3;
+                    if (drpBranch.SelectedIndex != -1)
                     {
-                        BranchCode = a.branCode;
+                        foreach (var a in BranchList.Where(w => w.branName == drpBranch.Items[drpBranch.SelectedIndex]))
+                        {
+                            BranchCode = a.branCode;
+                        }
                     }
-                }
-                if (drpType.SelectedIndex != -1)
-                {
-                    foreach (var a in CollectionTypeList.Where(w => w.acctType == drpType.Items[drpType.SelectedIndex]))
+                    if (drpType.SelectedIndex != -1)
                     {
-                        VoucherCode = a.acctCode;
+                        foreach (var a in CollectionTypeList.Where(w => w.acctType == drpType.Items[drpType.SelectedIndex]))
+                        {
+                            VoucherCode = a.acctCode;
+                        }
                     }
-                }
-                if (drpAgent.SelectedIndex != -1)
-                {
-                    foreach (var a in AgentList.Where(w => w.agenFirstName == drpAgent.Items[drpAgent.SelectedIndex]))
+                    if (drpAgent.SelectedIndex != -1)
                     {
-                        AgentID = a.agenCode;
-                        Agent_Name = a.agenFirstName;
+                        foreach (var a in AgentList.Where(w => w.agenFirstName == drpAgent.Items[drpAgent.SelectedIndex]))
+                        {
+                            AgentID = a.agenCode;
+                            Agent_Name = a.agenFirstName;
+                        }
                     }
-                }
-                var SchemeCode = "ALL";
-                if (drpScheme.SelectedIndex != -1)
-                {
-                    foreach (var a in SchemeList.Where(w => w.scheName == drpScheme.Items[drpScheme.SelectedIndex]))
+                    var SchemeCode = "ALL";
+                    if (drpScheme.SelectedIndex != -1)
                     {
-                        SchemeCode = a.scheCode;
+                        foreach (var a in SchemeList.Where(w => w.scheName == drpScheme.Items[drpScheme.SelectedIndex]))
+                        {
+                            SchemeCode = a.scheCode;
+                        }
                     }
-                }
-                var AccountNo = "";
-                if (drpCustomer.SelectedIndex != -1)
-                {
-                    foreach (var a in CustomerList.Where(w => w.CustomerName == drpCustomer.Items[drpCustomer.SelectedIndex]))
+                    var AccountNo = "";
+                    if (drpCustomer.SelectedIndex != -1)
                     {
-                        AccountNo = a.AccountNoPNTR;
-                        CustomerNo = a.CustomerPNTR;
+                        foreach (var a in CustomerList.Where((w, i) => i == drpCustomer.SelectedIndex))
+                        {
+                            AccountNo = a.AccountNoPNTR;
+                            CustomerNo = a.CustomerPNTR;
+                        }
                     }
-                }
-                await Task.Run(() => {
-                    var postData = new List<KeyValuePair<string, string>>();
-                    postData.Add(new KeyValuePair<string, string>("BranchCode", BranchCode));
-                    postData.Add(new KeyValuePair<string, string>("SchemeCode", SchemeCode));
-                    postData.Add(new KeyValuePair<string, string>("AccountNo", AccountNo));
-                    postData.Add(new KeyValuePair<string, string>("Amount", txtAmount.Text));
-                    postData.Add(new KeyValuePair<string, string>("AgentCode", AgentID.ToString()));
-                    postData.Add(new KeyValuePair<string, string>("AgentName", Agent_Name));
-                    postData.Add(new KeyValuePair<string, string>("DocNo", txtCollectionNo.Text));
-                    postData.Add(new KeyValuePair<string, string>("CustomerNo", CustomerNo));
-                    postData.Add(new KeyValuePair<string, string>("VoucherCode", VoucherCode.ToString()));
-                    postData.Add(new KeyValuePair<string, string>("Remarks", "Collected"));
+                    await Task.Run(() => {
+                        var postData = new List<KeyValuePair<string, string>>();
+                        postData.Add(new KeyValuePair<string, string>("BranchCode", BranchCode));
+                        postData.Add(new KeyValuePair<string, string>("SchemeCode", SchemeCode));
+                        postData.Add(new KeyValuePair<string, string>("AccountNo", AccountNo));
+                        postData.Add(new KeyValuePair<string, string>("Amount", txtAmount.Text));
+                        postData.Add(new KeyValuePair<string, string>("AgentCode", AgentID.ToString()));
+                        postData.Add(new KeyValuePair<string, string>("AgentName", Agent_Name));
+                        postData.Add(new KeyValuePair<string, string>("DocNo", txtCollectionNo.Text));
+                        postData.Add(new KeyValuePair<string, string>("CustomerNo", CustomerNo));
+                        postData.Add(new KeyValuePair<string, string>("VoucherCode", VoucherCode.ToString()));
+                        postData.Add(new KeyValuePair<string, string>("Remarks", "Collected"));
 
-                    var request_url = "?BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccountNo=" + AccountNo +
-                                    "&Amount=" + txtAmount.Text + "&AgentCode=" + AgentID + "&AgentName=" + Agent_Name + "&DocNo=" +
-                                    txtCollectionNo.Text + "&CustomerNo=" + CustomerNo + "&VoucherCode=" + VoucherCode + "&Remarks=Collected";
-                    api_url += request_url;
-                    var request = new HttpRequestMessage(HttpMethod.Post, api_url);
-                    request.Content = new FormUrlEncodedContent(postData);
-                    Task<HttpResponseMessage> Posttask = client.PostAsync(api_url, request.Content);
-                    Posttask.GetAwaiter().GetResult();
-                    if (Posttask.Result.IsSuccessStatusCode)
-                    {
-                        IsCollected = true;
-                    }
-                });
+                        var request_url = "?BranchCode=" + Uri.EscapeDataString(BranchCode) + "&SchemeCode=" + Uri.EscapeDataString(SchemeCode) + "&AccountNo=" + Uri.EscapeDataString(AccountNo) +
+                                        "&Amount=" + Uri.EscapeDataString(txtAmount.Text) + "&AgentCode=" + AgentID + "&AgentName=" + Uri.EscapeDataString(Agent_Name) + "&DocNo=" +
+                                        Uri.EscapeDataString(txtCollectionNo.Text) + "&CustomerNo=" + Uri.EscapeDataString(CustomerNo) + "&VoucherCode=" + VoucherCode + "&Remarks=Collected";
+                        api_url += request_url;
+                        var request = new HttpRequestMessage(HttpMethod.Post, api_url);
+                        request.Content = new FormUrlEncodedContent(postData);
+                        Task<HttpResponseMessage> Posttask = client.PostAsync(api_url, request.Content);
+                        Posttask.GetAwaiter().GetResult();
+                        if (Posttask.Result.IsSuccessStatusCode)
+                        {
+                            IsCollected = true;
+                        }
+                    });
+                }
+                catch
+                {
+                    // A failed call leaves IsCollected false, so the alert below asks to try again.
+                }
                 if (IsCollected)
                 {
                     IsBusy = false;
@@ -671,7 +678,7 @@ namespace RENVATRA.Views
             decimal Amount = 0;
             if (drpCustomer.SelectedIndex != -1)
             {
-                foreach (var a in CustomerList.Where(w => w.CustomerName == drpCustomer.Items[drpCustomer.SelectedIndex]))
+                foreach (var a in CustomerList.Where((w, i) => i == drpCustomer.SelectedIndex))
                 {
                     MaturityAmount = a.MaturityAmount;
                 }

@@ -30,9 +30,7 @@ namespace RENVATRA.Views
 
             try
             {
-                // Convert.ToInt16 throws OverflowException for a stored RegID above 32767, and the
-                // catch then leaves RegID at 0, so the page shows the all-agents list.
-                RegID = Convert.ToInt16(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                RegID = Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
             }
             catch
             {
@@ -75,9 +73,7 @@ namespace RENVATRA.Views
 
                 if (AgentWise == true)
                 {
-                    // Unlike the constructor, this conversion is not wrapped on its own; an
-                    // out-of-range RegID falls to the outer catch and the grid stays empty.
-                    RegID = Convert.ToInt16(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                    RegID = Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
                     myUri = API_DOMAIN + "api/SchemeMasters?RegID=" + RegID + "&BranchCode=ALL&SchemeType=ALL";
                 }
                 else

@@ -19,14 +19,15 @@ public static class Api
         api.MapGet("Registrations", (HttpRequest r) =>
             Table("Registrations").Where(o => Text(o, "Password") == Query(r, "Password") && (Query(r, "UserName") == "NIL" || Text(o, "UserName") == Query(r, "UserName"))));
 
-        api.MapPost("Registrations", (HttpRequest r) =>
+        api.MapPost("Registrations", async (HttpRequest r) =>
         {
-            var registration = Table("Registrations").FirstOrDefault(o => Text(o, "RegID") == Query(r, "RegID") && Text(o, "Password") == Query(r, "Password"));
+            var form = await r.ReadFormAsync();
+            var registration = Table("Registrations").FirstOrDefault(o => Text(o, "RegID") == Query(r, "RegID") && Text(o, "Password") == form["Password"]);
             if (registration == null)
             {
                 return Results.BadRequest();
             }
-            registration["Password"] = Query(r, "NewPassword");
+            registration["Password"] = form["NewPassword"].ToString();
             return Results.Ok();
         });
 
@@ -106,7 +107,7 @@ public static class Api
 
     static bool Match(JsonNode? node, string field, string value) => value is "" or "ALL" or "0" || Text(node, field) == value;
 
-    // Dates come as the phone writes them, "12/14/2026" or "01-Apr-2026", and are read month first.
+    // Dates come as the phone writes them, "14-Dec-2026" or "01-Apr-2026".
     static bool InRange(DateTime date, string from, string to) =>
         (from == "" || date >= DateTime.Parse(from, CultureInfo.InvariantCulture)) && (to == "" || date <= DateTime.Parse(to, CultureInfo.InvariantCulture));
 }

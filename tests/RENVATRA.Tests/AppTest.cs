@@ -28,6 +28,8 @@ namespace RENVATRA.Tests
 
         readonly WebApplication api;
         readonly List<string> alerts = new List<string>();
+        /// <summary>Each request the API stand-in got: method, path and query.</summary>
+        protected readonly List<string> Requests = new List<string>();
 
         protected AppTest()
         {
@@ -38,6 +40,7 @@ namespace RENVATRA.Tests
             File.WriteAllText(file, data);
             api = Api.Create(file, "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning");
             File.Delete(file);
+            api.Use((context, next) => { lock (Requests) Requests.Add(context.Request.Method + " " + context.Request.Path + context.Request.QueryString); return next(); });
             api.StartAsync().Wait();
             App.API_DOMAIN = api.Urls.First() + "/RENVATRA/";
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => { lock (alerts) alerts.Add(alert.Message); });
@@ -80,6 +83,12 @@ namespace RENVATRA.Tests
 
         protected static IEnumerable<T> All<T>(Element element) =>
             new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(All<Element>)).OfType<T>();
+
+        /// <summary>Points a page that is already open at another server, as a dropped network does.</summary>
+        protected static void Point(Page page, string domain) =>
+            page.GetType().GetField("API_DOMAIN", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, domain);
+
+        protected const string NoServer = "http://127.0.0.1:1/RENVATRA/";
 
         protected static void Tap(Element button) => ((IButtonController)button).SendClicked();
 

@@ -47,6 +47,10 @@ namespace RENVATRA.Tests
                 Get<Entry>(page, "txtAmount").Text = amount;
                 Assert.Equal("Collection Amount Always Greather than Zero..", Alert(() => Tap(Get<Button>(page, "btnSave"))));
             }
+            Get<Entry>(page, "txtAmount").Text = "150";
+            Point(page, NoServer);
+            Assert.StartsWith("Server Busy", Alert(() => Tap(Get<Button>(page, "btnSave"))));
+            Until(() => Get<Button>(page, "btnSave").IsEnabled);
             Assert.Single(Pending("100100102"));
         }
 
@@ -63,6 +67,16 @@ namespace RENVATRA.Tests
                 Tap(search);
                 Assert.Equal(new[] { found }, Get<Picker>(page, "drpCustomer").Items);
             }
+            Get<Picker>(page, "drpSearchBy").SelectedIndex = 1;
+            Get<Entry>(page, "txtSearch").Text = "arun";
+            Tap(search);
+            Assert.Equal(new[] { "ARUN MENON", "ARUN MENON" }, Get<Picker>(page, "drpCustomer").Items);
+            Assert.Equal(("100100101", "Outstanding Amount : 2500"), (Get<Entry>(page, "txtACCNO").Text, Get<Entry>(page, "txtOSAmount").Text));
+            Get<Entry>(page, "txtAmount").Text = "20";
+            Assert.Equal("Total Amount : 2520", Get<Entry>(page, "txtTotal").Text);
+            Assert.Equal("Cash Collected Successfully..", Alert(() => Tap(Get<Button>(page, "btnSave"))));
+            Assert.Single(Pending("100100101"), c => c.patmRemittanceAmount == 20);
+
             Get<Entry>(page, "txtAmount").Text = "20";
             Toolbar(page, "Refresh");
             Assert.Equal(("", "Total Amount : 0", "Outstanding Amount : 0"), (Get<Entry>(page, "txtAmount").Text, Get<Entry>(page, "txtTotal").Text, Get<Entry>(page, "txtOSAmount").Text));

@@ -33,8 +33,11 @@ namespace RENVATRA.Tests
             Assert.Equal("List Of Customers for Agent : RAVI KUMAR", Get<Label>(customers, "lblReportTitle").Text);
             Get<Picker>(customers, "drpScheme").SelectedIndex = 0;
             Get<Picker>(customers, "drpAgent").SelectedIndex = 0;
-            Assert.Equal(new[] { new[] { "100100101", "ARUN MENON", "DD01" }, new[] { "100100102", "BINDU NAIR", "DD01" }, new[] { "100100203", "CHACKO VARGHESE", "DD01" } },
-                Cells(Get<DataGrid>(customers, "dgReport")));
+            Assert.Equal(new[] { new[] { "100100101", "ARUN MENON", "DD01" }, new[] { "100100102", "BINDU NAIR", "DD01" }, new[] { "100100203", "CHACKO VARGHESE", "DD01" },
+                new[] { "100100204", "ARUN MENON", "DD01" } }, Cells(Get<DataGrid>(customers, "dgReport")));
+            Point(customers, NoServer);
+            Get<Picker>(customers, "drpAgent").SelectedIndex = -1;
+            Assert.Empty(Cells(Get<DataGrid>(customers, "dgReport")));
 
             SignIn(OfficePin);
             customers = Menu("Customers");

@@ -66,6 +66,10 @@ namespace RENVATRA.Tests
                 Get<Entry>(settings, "txtNewPassword").Text = pin;
                 Assert.Contains(alert, Alert(() => Tap(Get<Button>(settings, "btnSubmit"))));
             }
+            Get<Entry>(settings, "txtNewPassword").Text = "4321";
+            Point(settings, NoServer);
+            Assert.Equal("Invalid User Name/Password", Alert(() => Tap(Get<Button>(settings, "btnSubmit"))));
+            Until(() => Get<Button>(settings, "btnSubmit").IsEnabled);
             SignIn(AgentPin);
         }
 
@@ -82,6 +86,7 @@ namespace RENVATRA.Tests
             Until(() => Get<Button>(settings, "btnSubmit").IsEnabled);
             Assert.Contains("Changed Successfully", Alert(() => Tap(Get<Button>(settings, "btnSubmit"))));
             Until(() => Shown is Views.LoginPage);
+            Assert.DoesNotContain(Requests, request => request.StartsWith("POST") && request.Contains("Password"));
 
             Get<Entry>(Shown, "txtPassword").Text = AgentPin;
             Assert.Equal("Invalid User Name/Password", Alert(() => Tap(Get<Button>(Shown, "btnLogin"))));

@@ -20,7 +20,7 @@ namespace RENVATRA.Tests
             Tap(Get<Button>(Shown, "btnLogin"));
 
             Until(() => Shown is Views.NewCollection);
-            Assert.Equal(new object[] { 1, "ravi", "A11", "AGENT", "RAVI KUMAR", "9847012345", "11" },
+            Assert.Equal(new object[] { 40001, "ravi", "A11", "AGENT", "RAVI KUMAR", "9847012345", "11" },
                 new object[] { Preferences.Get("RegID", 0), Preferences.Get("UserName", ""), Preferences.Get("User_Code", ""), Preferences.Get("UserType", ""),
                     Preferences.Get("ProfileName", ""), Preferences.Get("Phone", ""), Preferences.Get("BankCode", "") });
             Assert.Equal(new[] { "MAIN BRANCH" }, Get<Picker>(Shown, "drpBranch").Items);
@@ -29,7 +29,7 @@ namespace RENVATRA.Tests
         [Fact]
         public void WrongOrEmptyPinOrNoServerAlertsAndStaysOnLogin()
         {
-            foreach (var (pin, server) in new[] { ("9999", App.API_DOMAIN), (null, App.API_DOMAIN), (AgentPin, "http://127.0.0.1:1/RENVATRA/") })
+            foreach (var (pin, server) in new[] { ("9999", App.API_DOMAIN), (null, App.API_DOMAIN), (AgentPin, NoServer) })
             {
                 App.API_DOMAIN = server;
                 Get<Entry>(Shown, "txtPassword").Text = pin;
