@@ -66,7 +66,7 @@ namespace RENVATRA.Views
                 bool IsChanged = false;
                 System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
                 string api_url = API_DOMAIN + "api/Registrations";
-                int RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
+                int RegID = Preferences.Get("RegID", 0);
 
                 try
                 {

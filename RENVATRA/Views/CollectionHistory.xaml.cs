@@ -268,9 +268,9 @@ namespace RENVATRA.Views
             {
                 
                 string URL = "";
-                int RegID = System.Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
-                string UserID = Xamarin.Essentials.Preferences.Get("BankCode", string.Empty);
-                string UserType = Xamarin.Essentials.Preferences.Get("UserType", string.Empty);
+                int RegID = Preferences.Get("RegID", 0);
+                string UserID = Preferences.Get("BankCode", string.Empty);
+                string UserType = Preferences.Get("UserType", string.Empty);
                 URL = API_DOMAIN + "api/AgentMasters?AgentID=" + UserID + "&RegID=" + RegID + "";
                 using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
                 {
@@ -300,7 +300,7 @@ namespace RENVATRA.Views
                 string URL = "";
                 string BranchCode = "1002";
                 URL = API_DOMAIN + "api/BranchMasters";
-                if (Xamarin.Essentials.Preferences.Get("UserType", string.Empty).Contains("AGENT"))
+                if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {
                     BranchCode = GetAgentBranch();
                     URL = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode + "";
@@ -347,7 +347,7 @@ namespace RENVATRA.Views
             try
             {
                 string URL = "";
-                int RegID = System.Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                int RegID = Preferences.Get("RegID", 0);
                 string BranchCode = "ALL";
                 if (drpBranch.SelectedIndex != -1)
                 {
@@ -359,7 +359,7 @@ namespace RENVATRA.Views
                         BranchCode = item.branCode;
                     }
                 }
-                if (Xamarin.Essentials.Preferences.Get("UserType", string.Empty).Contains("AGENT"))
+                if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {
                     URL = API_DOMAIN + "api/AgentMasters?AgentID=0&RegID=" + RegID + "";
                 }
@@ -418,8 +418,8 @@ namespace RENVATRA.Views
                         BranchCode = item.branCode;
                     }
                 }
-                string UserType = Xamarin.Essentials.Preferences.Get("UserType", string.Empty);
-                int RegID = System.Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                string UserType = Preferences.Get("UserType", string.Empty);
+                int RegID = Preferences.Get("RegID", 0);
                 if (UserType.Contains("AGENT"))
                 {
                     URL = API_DOMAIN + "api/SchemeMasters?RegID=" + RegID + "&BranchCode=" + BranchCode + "&SchemeType=AGENTS";
@@ -511,7 +511,7 @@ namespace RENVATRA.Views
                 {
                     AccNO = txtACCNO.Text;
                 }
-                string UserType = Xamarin.Essentials.Preferences.Get("UserType", string.Empty);
+                string UserType = Preferences.Get("UserType", string.Empty);
                 if (AccNO.Length > 0)
                 {
                     if (UserType.Contains("AGENT"))

@@ -85,7 +85,7 @@ namespace RENVATRA.Views
             try
             {
                 string AppApiUrl = "";
-                var RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
+                var RegID = Preferences.Get("RegID", 0);
                 var txtAgentID = Preferences.Get("BankCode", string.Empty);
                 var UserType = Preferences.Get("UserType", string.Empty);
                 AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=" + txtAgentID + "&RegID=" + RegID + "";
@@ -185,7 +185,7 @@ namespace RENVATRA.Views
                 }
 
                 var UserType = Preferences.Get("UserType", string.Empty);
-                var RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
+                var RegID = Preferences.Get("RegID", 0);
                 // Agent users also send their RegID, so the service can limit schemes to that
                 // registration.
                 if (UserType.Contains("AGENT"))
@@ -237,7 +237,7 @@ namespace RENVATRA.Views
             try
             {
                 string AppApiUrl = "";
-                var RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
+                var RegID = Preferences.Get("RegID", 0);
                 string BranchCode = "ALL";
                 if (drpBranch.SelectedIndex != -1)
                 {

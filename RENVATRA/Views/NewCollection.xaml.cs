@@ -154,19 +154,19 @@ namespace RENVATRA.Views
             }
             if (DocNo < 10)
             {
-                Doc_No = User_code + BranchCode + AgentID.ToString() + SchemeCode + "000" + DocNo;
+                Doc_No = User_code + BranchCode + AgentID + SchemeCode + "000" + DocNo;
             }
             else if (DocNo < 100)
             {
-                Doc_No = User_code + BranchCode + AgentID.ToString() + SchemeCode + "00" + DocNo;
+                Doc_No = User_code + BranchCode + AgentID + SchemeCode + "00" + DocNo;
             }
             else if (DocNo < 1000)
             {
-                Doc_No = User_code + BranchCode + AgentID.ToString() + SchemeCode + "0" + DocNo;
+                Doc_No = User_code + BranchCode + AgentID + SchemeCode + "0" + DocNo;
             }
             else
             {
-                Doc_No = User_code + BranchCode + AgentID.ToString() + SchemeCode + DocNo;
+                Doc_No = User_code + BranchCode + AgentID + SchemeCode + DocNo;
             }
             txtCollectionNo.Text = Doc_No;
         }
@@ -219,7 +219,7 @@ namespace RENVATRA.Views
             try
             {
                 string api_url = "";
-                int RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
+                int RegID = Preferences.Get("RegID", 0);
                 var BankCode = Preferences.Get("BankCode", string.Empty);
                 var EntryStatus = Preferences.Get("UserType", string.Empty);
                 api_url = API_DOMAIN + "api/AgentMasters?AgentID=" + BankCode + "&RegID=" + RegID + "" ?? "";
@@ -247,7 +247,7 @@ namespace RENVATRA.Views
             try
             {
                 string api_url = "";
-                int RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
+                int RegID = Preferences.Get("RegID", 0);
                 var BranchCode = "ALL";
                 if (drpBranch.SelectedIndex != -1)
                 {
@@ -309,7 +309,7 @@ namespace RENVATRA.Views
                     }
                 }
                 string UserType = Preferences.Get("UserType", string.Empty);
-                var RegID = Convert.ToInt32(Preferences.Get("RegID", 0));
+                var RegID = Preferences.Get("RegID", 0);
                 if (UserType.Contains("AGENT"))
                 {
                     api_url = API_DOMAIN + "api/SchemeMasters?RegID=" + RegID + "&BranchCode=" + BranchCode + "&SchemeType=AGENTS";
@@ -686,7 +686,7 @@ namespace RENVATRA.Views
             if (txtAmount.Text != "" && txtAmount.Text != "0" && txtAmount.Text != "0.00" && decimal.TryParse(txtAmount.Text, out Amount))
             {
                 Amount = Amount + MaturityAmount;
-                txtTotal.Text = "Total Amount : " + Amount.ToString();
+                txtTotal.Text = "Total Amount : " + Amount;
             }
             else
             {

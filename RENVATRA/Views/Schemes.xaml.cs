@@ -30,7 +30,7 @@ namespace RENVATRA.Views
 
             try
             {
-                RegID = Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                RegID = Preferences.Get("RegID", 0);
             }
             catch
             {
@@ -49,7 +49,7 @@ namespace RENVATRA.Views
             {
                 GetMasterItems(true);
 
-                string ProfileName = Xamarin.Essentials.Preferences.Get("ProfileName", string.Empty);
+                string ProfileName = Preferences.Get("ProfileName", string.Empty);
 
                 lblReportTitle.Text = "List Of Schemes for Agent : " + ProfileName;
             }
@@ -73,7 +73,7 @@ namespace RENVATRA.Views
 
                 if (AgentWise == true)
                 {
-                    RegID = Convert.ToInt32(Xamarin.Essentials.Preferences.Get("RegID", 0));
+                    RegID = Preferences.Get("RegID", 0);
                     myUri = API_DOMAIN + "api/SchemeMasters?RegID=" + RegID + "&BranchCode=ALL&SchemeType=ALL";
                 }
                 else

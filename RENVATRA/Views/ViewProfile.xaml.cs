@@ -22,8 +22,6 @@ namespace RENVATRA.Views {
                 string sUserType = Preferences.Get("UserType", string.Empty);
                 string sUserName = Preferences.Get("ProfileName", string.Empty);
                 string sUserPhone = Preferences.Get("Phone", string.Empty);
-                // A missing RegID reads as 0.
-                int iUserID = Convert.ToInt32(Preferences.Get("RegID", 0));
                 ProfileList = new ObservableCollection<AgentProfile>(){
                                     new AgentProfile()
                                     {
