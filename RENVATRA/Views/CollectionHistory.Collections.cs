@@ -52,11 +52,11 @@ namespace RENVATRA.Views
                     // branch is selected.
                     if (UserType.Contains("AGENT"))
                     {
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "Pending" + "&dtFrom=" + fromDate + "&dtTo=" + toDate;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Pending&dtFrom=" + fromDate + "&dtTo=" + toDate;
                     }
                     else
                     {
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + "ALL" + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "Pending" + "&dtFrom=" + fromDate + "&dtTo=" + toDate;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Pending&dtFrom=" + fromDate + "&dtTo=" + toDate;
                     }
 
                     HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
@@ -122,11 +122,11 @@ namespace RENVATRA.Views
                 {
                     if (UserType.Contains("AGENT"))
                     {
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "Accepted" + "&dtFrom=" + fromDate + "&dtTo=" + toDate;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Accepted&dtFrom=" + fromDate + "&dtTo=" + toDate;
                     }
                     else
                     {
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + "ALL" + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "Accepted" + "&dtFrom=" + fromDate + "&dtTo=" + toDate;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Accepted&dtFrom=" + fromDate + "&dtTo=" + toDate;
                     }
 
                     HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
@@ -209,11 +209,11 @@ namespace RENVATRA.Views
                     {
                         // No dtFrom or dtTo parameters are sent here, so the range is left to the
                         // service.
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "Pending";
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Pending";
                     }
                     else
                     {
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + "ALL" + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "Pending" ;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Pending";
                     }
 
                     HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
@@ -262,11 +262,11 @@ namespace RENVATRA.Views
                 {
                     if (UserType.Contains("AGENT"))
                     {
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "Accepted" ;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Accepted";
                     }
                     else
                     {
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + "ALL" + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "Accepted" ;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Accepted";
                     }
 
                     HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
@@ -329,11 +329,11 @@ namespace RENVATRA.Views
                     if (UserType.Contains("AGENT"))
                     {
                         // Status "T" asks for the accounted entries within the month range.
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "T" + "&dtFrom=" + FromMonth + "&dtTo=" + ToMonth;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=T&dtFrom=" + FromMonth + "&dtTo=" + ToMonth;
                     }
                     else
                     {
-                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?" + "AgentID=" + AgentID + "&BranchCode=" + "ALL" + "&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=" + "T" + "&dtFrom=" + FromMonth + "&dtTo=" + ToMonth;
+                        API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=T&dtFrom=" + FromMonth + "&dtTo=" + ToMonth;
                     }
                     HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();

@@ -271,7 +271,7 @@ namespace RENVATRA.Views
                 int RegID = Preferences.Get("RegID", 0);
                 string UserID = Preferences.Get("BankCode", string.Empty);
                 string UserType = Preferences.Get("UserType", string.Empty);
-                URL = API_DOMAIN + "api/AgentMasters?AgentID=" + UserID + "&RegID=" + RegID + "";
+                URL = API_DOMAIN + "api/AgentMasters?AgentID=" + UserID + "&RegID=" + RegID;
                 using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
                 {
                     using (HttpContent content = new HttpClient().GetAsync(request.RequestUri).Result.Content)
@@ -303,11 +303,11 @@ namespace RENVATRA.Views
                 if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {
                     BranchCode = GetAgentBranch();
-                    URL = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode + "";
+                    URL = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode;
                 }
                 else
                 {
-                    URL = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode + "";
+                    URL = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode;
                 }
                 using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
                 {
@@ -361,11 +361,11 @@ namespace RENVATRA.Views
                 }
                 if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {
-                    URL = API_DOMAIN + "api/AgentMasters?AgentID=0&RegID=" + RegID + "";
+                    URL = API_DOMAIN + "api/AgentMasters?AgentID=0&RegID=" + RegID;
                 }
                 else
                 {
-                    URL = API_DOMAIN + "api/AgentMasters?BranchCode=" + BranchCode + "";
+                    URL = API_DOMAIN + "api/AgentMasters?BranchCode=" + BranchCode;
                 }
                 using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
                 {
@@ -516,11 +516,11 @@ namespace RENVATRA.Views
                 {
                     if (UserType.Contains("AGENT"))
                     {
-                        URL = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + Agen + "&BranchCode=" + BranchCode + "&SchemeCode=" + Scheme + "&AccNo=" + AccNO + "";
+                        URL = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + Agen + "&BranchCode=" + BranchCode + "&SchemeCode=" + Scheme + "&AccNo=" + AccNO;
                     }
                     else
                     {
-                        URL = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + Agen + "&BranchCode=ALL&SchemeCode=" + Scheme + "&AccNo=" + AccNO + "";
+                        URL = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + Agen + "&BranchCode=ALL&SchemeCode=" + Scheme + "&AccNo=" + AccNO;
                     }
                 }
                 else

@@ -88,8 +88,8 @@ namespace RENVATRA.Views
                 var RegID = Preferences.Get("RegID", 0);
                 var txtAgentID = Preferences.Get("BankCode", string.Empty);
                 var UserType = Preferences.Get("UserType", string.Empty);
-                AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=" + txtAgentID + "&RegID=" + RegID + "";
-                var apiRequest = new HttpRequestMessage(new HttpMethod("GET"), AppApiUrl);
+                AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=" + txtAgentID + "&RegID=" + RegID;
+                var apiRequest = new HttpRequestMessage(HttpMethod.Get, AppApiUrl);
                 var http = new HttpClient();
                 var response = http.SendAsync(apiRequest);
                 using (var reader = response.Result.Content)
@@ -125,13 +125,13 @@ namespace RENVATRA.Views
                 if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {
                     BranchCode = GetAgentBranch();
-                    AppApiUrl = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode + "";
+                    AppApiUrl = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode;
                 }
                 else
                 {
-                    AppApiUrl = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode + "";
+                    AppApiUrl = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode;
                 }
-                var apiRequest = new HttpRequestMessage(new HttpMethod("GET"), AppApiUrl);
+                var apiRequest = new HttpRequestMessage(HttpMethod.Get, AppApiUrl);
                 var http = new HttpClient();
                 var response = http.SendAsync(apiRequest);
                 using (var reader = response.Result.Content)
@@ -158,7 +158,7 @@ namespace RENVATRA.Views
             }
             catch (Exception)
             {
-                return ListItems = null;
+                return null;
             }
 
 
@@ -196,7 +196,7 @@ namespace RENVATRA.Views
                 {
                     AppApiUrl = API_DOMAIN + "api/SchemeMasters?BranchCode=" + BranchCode + "&SchemeType=AGENTS";
                 }
-                var apiRequest = new HttpRequestMessage(new HttpMethod("GET"), AppApiUrl);
+                var apiRequest = new HttpRequestMessage(HttpMethod.Get, AppApiUrl);
                 var http = new HttpClient();
                 var response = http.SendAsync(apiRequest);
                 using (var reader = response.Result.Content)
@@ -222,7 +222,7 @@ namespace RENVATRA.Views
             }
             catch (Exception)
             {
-                return ListItems = null;
+                return null;
             }
 
 
@@ -248,13 +248,13 @@ namespace RENVATRA.Views
                 {
                     // Agent users ask for AgentID 0 together with their RegID, so the agent list
                     // depends on the registration rather than on the branch picked.
-                    AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=" + 0 + "&RegID=" + RegID + "";
+                    AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=0&RegID=" + RegID;
                 }
                 else
                 {
-                    AppApiUrl = API_DOMAIN + "api/AgentMasters?BranchCode=" + BranchCode + "";
+                    AppApiUrl = API_DOMAIN + "api/AgentMasters?BranchCode=" + BranchCode;
                 }
-                var apiRequest = new HttpRequestMessage(new HttpMethod("GET"), AppApiUrl);
+                var apiRequest = new HttpRequestMessage(HttpMethod.Get, AppApiUrl);
                 var http = new HttpClient();
                 var response = http.SendAsync(apiRequest);
                 using (var reader = response.Result.Content)
@@ -279,7 +279,7 @@ namespace RENVATRA.Views
             }
             catch (Exception)
             {
-                return ListItems = null;
+                return null;
             }
 
 
@@ -320,16 +320,16 @@ namespace RENVATRA.Views
 
                 if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {
-                    AppApiUrl = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "";
+                    AppApiUrl = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode;
                 }
                 else
                 {
                     // Non-agent users always send BranchCode=ALL here, whatever branch is picked.
                     // The branch choice only narrows the scheme and agent lists.
-                    AppApiUrl = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "";
+                    AppApiUrl = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode;
                 }
 
-                var apiRequest = new HttpRequestMessage(new HttpMethod("GET"), AppApiUrl);
+                var apiRequest = new HttpRequestMessage(HttpMethod.Get, AppApiUrl);
                 var http = new HttpClient();
                 var response = http.SendAsync(apiRequest);
                 using (var reader = response.Result.Content)
@@ -372,7 +372,7 @@ namespace RENVATRA.Views
                 // On any failure the grid is emptied, so no earlier rows stand for this choice.
                 MasterItems = new ObservableCollection<DailyCollectionAgentWiseCustomerList>();
                 dgReport.ItemsSource = MasterItems;
-                return ListItems = null;
+                return null;
             }
         }
 

@@ -140,7 +140,7 @@ namespace RENVATRA.Views
                     SchemeCode = a.scheCode;
                 }
             }
-            string api_url = API_DOMAIN + "api/PalmtechMasters?AgentCode=" + AgentID + "" ?? "";
+            string api_url = API_DOMAIN + "api/PalmtechMasters?AgentCode=" + AgentID;
             ObservableCollection<PalmtechMasterDocNo> Items = null;
             var request1 = new HttpRequestMessage(HttpMethod.Get, api_url);
             var Client1 = new HttpClient();
@@ -180,12 +180,12 @@ namespace RENVATRA.Views
                 if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {
                     BranchCode = GetAgentBranch();
-                    api_url = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode + "" ?? "";
+                    api_url = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode;
                 }
                 else
                 {
 
-                    api_url = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode + "" ?? "";
+                    api_url = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode;
                 }
                 var request = new HttpRequestMessage(HttpMethod.Get, api_url);
                 var Client = new HttpClient();
@@ -222,7 +222,7 @@ namespace RENVATRA.Views
                 int RegID = Preferences.Get("RegID", 0);
                 var BankCode = Preferences.Get("BankCode", string.Empty);
                 var EntryStatus = Preferences.Get("UserType", string.Empty);
-                api_url = API_DOMAIN + "api/AgentMasters?AgentID=" + BankCode + "&RegID=" + RegID + "" ?? "";
+                api_url = API_DOMAIN + "api/AgentMasters?AgentID=" + BankCode + "&RegID=" + RegID;
                 var request = new HttpRequestMessage(HttpMethod.Get, api_url);
                 var Client = new HttpClient();
                 using (HttpContent content = Client.GetAsync(request.RequestUri).Result.Content)
@@ -258,11 +258,11 @@ namespace RENVATRA.Views
                 }
                 if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {
-                    api_url = API_DOMAIN + "api/AgentMasters?AgentID=0&RegID=" + RegID + "" ?? "";
+                    api_url = API_DOMAIN + "api/AgentMasters?AgentID=0&RegID=" + RegID;
                 }
                 else
                 {
-                    api_url = API_DOMAIN + "api/AgentMasters?BranchCode=" + BranchCode + "" ?? "";
+                    api_url = API_DOMAIN + "api/AgentMasters?BranchCode=" + BranchCode;
                 }
                 var request = new HttpRequestMessage(HttpMethod.Get, api_url);
                 var Client = new HttpClient();
@@ -389,11 +389,11 @@ namespace RENVATRA.Views
                 {
                     if (UserType.Contains("AGENT"))
                     {
-                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=AccNo&FilterText=" + Uri.EscapeDataString(FilterAccountNo) + "" ?? "";
+                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=AccNo&FilterText=" + Uri.EscapeDataString(FilterAccountNo);
                     }
                     else
                     {
-                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=AccNo&FilterText=" + Uri.EscapeDataString(FilterAccountNo) + "" ?? "";
+                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=AccNo&FilterText=" + Uri.EscapeDataString(FilterAccountNo);
                     }
                 }
                 else if (txtSearch.Text != "")
@@ -402,22 +402,22 @@ namespace RENVATRA.Views
                     {
                         if (UserType.Contains("AGENT"))
                         {
-                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=AccName&FilterText=" + Uri.EscapeDataString(txtSearch.Text) + "" ?? "";
+                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=AccName&FilterText=" + Uri.EscapeDataString(txtSearch.Text);
                         }
                         else
                         {
-                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=AccName&FilterText=" + Uri.EscapeDataString(txtSearch.Text) + "" ?? "";
+                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=AccName&FilterText=" + Uri.EscapeDataString(txtSearch.Text);
                         }
                     }
                     else
                     {
                         if (UserType.Contains("AGENT"))
                         {
-                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=MobileNo&FilterText=" + Uri.EscapeDataString(txtSearch.Text) + "" ?? "";
+                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "&FilterBy=MobileNo&FilterText=" + Uri.EscapeDataString(txtSearch.Text);
                         }
                         else
                         {
-                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=MobileNo&FilterText=" + Uri.EscapeDataString(txtSearch.Text) + "" ?? "";
+                            api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&FilterBy=MobileNo&FilterText=" + Uri.EscapeDataString(txtSearch.Text);
                         }
                     }
                 }
@@ -425,11 +425,11 @@ namespace RENVATRA.Views
                 {
                     if (UserType.Contains("AGENT"))
                     {
-                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode + "" ?? "";
+                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=" + BranchCode + "&SchemeCode=" + SchemeCode;
                     }
                     else
                     {
-                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "" ?? "";
+                        api_url = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode;
                     }
 
                 }
