@@ -35,8 +35,7 @@ namespace RENVATRA.Views
         {
             // Replaces the whole navigation stack with a fresh main page instead of popping this
             // one.
-            MainPage mainpg = new MainPage();
-            Application.Current.MainPage = new NavigationPage(mainpg);
+            Application.Current.MainPage = new NavigationPage(new MainPage());
         }
 
         public ObservableCollection<BranchMaster> GetMasterItems()
@@ -46,12 +45,11 @@ namespace RENVATRA.Views
             try
             {
                 string url = API_DOMAIN + "api/BranchMasters?BranchCode=ALL";
-                var request = new HttpRequestMessage(HttpMethod.Get, url);
                 var httpClient = new HttpClient();
 
                 // .Result blocks the calling thread, which is the UI thread when called from the
                 // constructor, until the response body arrives.
-                using (var response = httpClient.GetAsync(request.RequestUri).Result.Content)
+                using (var response = httpClient.GetAsync(url).Result.Content)
                 {
                     result = JsonConvert.DeserializeObject<ObservableCollection<BranchMaster>>(response.ReadAsStringAsync().Result);
                 }

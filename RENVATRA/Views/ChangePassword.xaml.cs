@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -64,7 +66,7 @@ namespace RENVATRA.Views
                 IsBusy = true;
                 btnSubmit.IsEnabled = false;
                 bool IsChanged = false;
-                System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
+                HttpClient client = new HttpClient();
                 string api_url = API_DOMAIN + "api/Registrations";
                 int RegID = Preferences.Get("RegID", 0);
 
@@ -72,21 +74,17 @@ namespace RENVATRA.Views
                 {
                     await Task.Run(() =>
                     {
-                        var postData = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>
+                        var postData = new List<KeyValuePair<string, string>>
                         {
-                            new System.Collections.Generic.KeyValuePair<string, string>("RegID", RegID.ToString()),
-                            new System.Collections.Generic.KeyValuePair<string, string>("Password", txtPassword.Text),
-                            new System.Collections.Generic.KeyValuePair<string, string>("NewPassword", txtNewPassword.Text)
+                            new KeyValuePair<string, string>("RegID", RegID.ToString()),
+                            new KeyValuePair<string, string>("Password", txtPassword.Text),
+                            new KeyValuePair<string, string>("NewPassword", txtNewPassword.Text)
 
                     };
                         // The PINs travel only in the form body, never in the URL.
                         api_url += "?RegID=" + RegID;
 
-                        var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, api_url)
-                        {
-                            Content = new System.Net.Http.FormUrlEncodedContent(postData)
-                        };
-                        var response = client.PostAsync(api_url, request.Content);
+                        var response = client.PostAsync(api_url, new FormUrlEncodedContent(postData));
 
                         response.GetAwaiter().GetResult();
                         if (response.Result.IsSuccessStatusCode)
@@ -105,8 +103,7 @@ namespace RENVATRA.Views
                 {
                     IsBusy = false;
                     await DisplayAlert("Confirmation..", "Your Lakeside Cooperative Mobile Login Password Changed Successfully..", "OK");
-                    var _login = new LoginPage();
-                    Application.Current.MainPage = new NavigationPage(_login);
+                    Application.Current.MainPage = new NavigationPage(new LoginPage());
                 }
                 else
                 {
@@ -124,8 +121,7 @@ namespace RENVATRA.Views
 
         private void BtnLogin_Clicked(object sender, EventArgs e)
         {
-            var _login = new LoginPage();
-            Application.Current.MainPage = new NavigationPage(_login);
+            Application.Current.MainPage = new NavigationPage(new LoginPage());
         }
     }
 }

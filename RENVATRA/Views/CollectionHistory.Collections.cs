@@ -59,14 +59,13 @@ namespace RENVATRA.Views
                         API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Pending&dtFrom=" + fromDate + "&dtTo=" + toDate;
                     }
 
-                    HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();
 
                     // These calls block on .Result, so the calling thread waits for the network. A
                     // failed request, a non-JSON body or a null list all end in the catch and the
                     // method returns null. The HTTP status code is not checked before the body is
                     // read.
-                    using (HttpContent _content = _client.GetAsync(_request.RequestUri).Result.Content)
+                    using (HttpContent _content = _client.GetAsync(API_URL).Result.Content)
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(_content.ReadAsStringAsync().Result);
                     }
@@ -129,10 +128,9 @@ namespace RENVATRA.Views
                         API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Accepted&dtFrom=" + fromDate + "&dtTo=" + toDate;
                     }
 
-                    HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();
 
-                    using (HttpContent _content = _client.GetAsync(_request.RequestUri).Result.Content)
+                    using (HttpContent _content = _client.GetAsync(API_URL).Result.Content)
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(_content.ReadAsStringAsync().Result);
                     }
@@ -173,7 +171,7 @@ namespace RENVATRA.Views
                 // other than "Pending" or "Accepted" returns null and leaves the grids untouched.
                 return _AgentCollectionHistoryList;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Every failure returns null, including a bad selection lookup, a network error, a
                 // parse error or a short account number. Callers get no other signal.
@@ -216,10 +214,9 @@ namespace RENVATRA.Views
                         API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Pending";
                     }
 
-                    HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();
 
-                    using (HttpContent _content = (await _client.GetAsync(_request.RequestUri)).Content)
+                    using (HttpContent _content = (await _client.GetAsync(API_URL)).Content)
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
@@ -227,8 +224,8 @@ namespace RENVATRA.Views
                     PendingCollectionList = new ObservableCollection<AgentCollectionHistory>();
                     // Unlike today's lists, the customer filter applies here because AccNo comes
                     // from drpCustomer.
-                    List<AgentCollectionHistory> _List = _AgentCollectionHistoryList.ToList(); int i = 0;
-                    foreach (var _AgentCollection in _List)
+                    int i = 0;
+                    foreach (var _AgentCollection in _AgentCollectionHistoryList.ToList())
                     {
                         
                         CustNo = _AgentCollection.patmAccountNo.Substring((_AgentCollection.patmAccountNo.Length - 4), 4);
@@ -269,10 +266,9 @@ namespace RENVATRA.Views
                         API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=Accepted";
                     }
 
-                    HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();
 
-                    using (HttpContent _content = (await _client.GetAsync(_request.RequestUri)).Content)
+                    using (HttpContent _content = (await _client.GetAsync(API_URL)).Content)
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
@@ -335,17 +331,16 @@ namespace RENVATRA.Views
                     {
                         API_URL = API_DOMAIN + "api/vAgentCollectionMasters?AgentID=" + AgentID + "&BranchCode=ALL&SchemeCode=" + SchemeCode + "&AccNo=" + AccNo + "&status=T&dtFrom=" + FromMonth + "&dtTo=" + ToMonth;
                     }
-                    HttpRequestMessage _request = new HttpRequestMessage(HttpMethod.Get, API_URL);
                     HttpClient _client = new HttpClient();
 
-                    using (HttpContent _content = (await _client.GetAsync(_request.RequestUri)).Content)
+                    using (HttpContent _content = (await _client.GetAsync(API_URL)).Content)
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
                     string CustNo = ""; string _D = ""; decimal _F = 0;
                     AccountedCollectionList = new ObservableCollection<AgentCollectionHistory>();
-                    List<AgentCollectionHistory> _List = _AgentCollectionHistoryList.ToList(); int i = 0;
-                    foreach (var _AgentCollection in _List)
+                    int i = 0;
+                    foreach (var _AgentCollection in _AgentCollectionHistoryList.ToList())
                     {
                         CustNo = _AgentCollection.patmAccountNo.Substring((_AgentCollection.patmAccountNo.Length - 4), 4);
                         _D = _AgentCollection.EntryDate.ToString("dd-MM-yy");
@@ -380,7 +375,7 @@ namespace RENVATRA.Views
                 // call this method twice.
                 return _AgentCollectionHistoryList;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }

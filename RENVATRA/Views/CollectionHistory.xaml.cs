@@ -35,7 +35,7 @@ namespace RENVATRA.Views
                 lblReportTitleH.Text = "Total Collection : 0";
                 GetMonthFilter();
                 Get_TodaysCollections("Pending");
-            }catch (Exception ex)
+            }catch (Exception)
             {
 
             }
@@ -65,8 +65,7 @@ namespace RENVATRA.Views
             drpFrom.ItemsSource = MonthList;
             drpTo.ItemsSource = MonthList;
 
-            int IndexOfMonthFrom = 0;
-            IndexOfMonthFrom = drpFrom.Items.IndexOf("");
+            int IndexOfMonthFrom = drpFrom.Items.IndexOf("");
             drpFrom.SelectedIndex = IndexOfMonthFrom;
             drpTo.SelectedIndex = IndexOfMonthFrom;
         }
@@ -229,8 +228,7 @@ namespace RENVATRA.Views
        
         private void ToolbarItem_Clicked(object sender, EventArgs e)
         {
-            MainPage FranchaiseDashBoard = new MainPage();
-            App.Current.MainPage = new NavigationPage(FranchaiseDashBoard);
+            App.Current.MainPage = new NavigationPage(new MainPage());
         }
 
         private void ToolbarItem_Clicked_1(object sender, EventArgs e)
@@ -270,24 +268,19 @@ namespace RENVATRA.Views
                 string URL = "";
                 int RegID = Preferences.Get("RegID", 0);
                 string UserID = Preferences.Get("BankCode", string.Empty);
-                string UserType = Preferences.Get("UserType", string.Empty);
                 URL = API_DOMAIN + "api/AgentMasters?AgentID=" + UserID + "&RegID=" + RegID;
-                using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
+                using (HttpContent content = new HttpClient().GetAsync(URL).Result.Content)
                 {
-                    using (HttpContent content = new HttpClient().GetAsync(request.RequestUri).Result.Content)
-                    {
-                        result = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(content.ReadAsStringAsync().Result);
-                    }
+                    result = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(content.ReadAsStringAsync().Result);
                 }
                 AgentList = new ObservableCollection<AgentMaster>();
-                List<AgentMaster> Master = result.ToList();
-                foreach (var item in Master)
+                foreach (var item in result.ToList())
                 {
                     BranchCode = item.agenBranchPNTR;
                 }
                 return BranchCode;
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 return BranchCode;
             }
@@ -309,16 +302,12 @@ namespace RENVATRA.Views
                 {
                     URL = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode;
                 }
-                using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
+                using (HttpContent content = new HttpClient().GetAsync(URL).Result.Content)
                 {
-                    using (HttpContent content = new HttpClient().GetAsync(request.RequestUri).Result.Content)
-                    {
-                        result = JsonConvert.DeserializeObject<ObservableCollection<BranchMaster>>(content.ReadAsStringAsync().Result);
-                    }
+                    result = JsonConvert.DeserializeObject<ObservableCollection<BranchMaster>>(content.ReadAsStringAsync().Result);
                 }
                 BranchList = new ObservableCollection<BranchMaster>();
-                List<BranchMaster> list1 = result.ToList();
-                foreach (var item in list1)
+                foreach (var item in result.ToList())
                 {
                     BranchList.Add(new BranchMaster()
                     {
@@ -336,7 +325,7 @@ namespace RENVATRA.Views
                     }
                 return result;
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -367,16 +356,12 @@ namespace RENVATRA.Views
                 {
                     URL = API_DOMAIN + "api/AgentMasters?BranchCode=" + BranchCode;
                 }
-                using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
+                using (HttpContent content = new HttpClient().GetAsync(URL).Result.Content)
                 {
-                    using (HttpContent content = new HttpClient().GetAsync(request.RequestUri).Result.Content)
-                    {
-                        result = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(content.ReadAsStringAsync().Result);
-                    }
+                    result = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(content.ReadAsStringAsync().Result);
                 }
                 AgentList = new ObservableCollection<AgentMaster>();
-                List<AgentMaster> list1 = result.ToList();
-                foreach (var item in list1)
+                foreach (var item in result.ToList())
                 {
                     AgentList.Add(new AgentMaster()
                     {
@@ -396,7 +381,7 @@ namespace RENVATRA.Views
                 }
                 return result;
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -429,16 +414,12 @@ namespace RENVATRA.Views
                     URL = API_DOMAIN + "api/SchemeMasters?BranchCode=" + BranchCode + "&SchemeType=AGENTS";
                 }
 
-                using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
+                using (HttpContent content = new HttpClient().GetAsync(URL).Result.Content)
                 {
-                    using (HttpContent content = new HttpClient().GetAsync(request.RequestUri).Result.Content)
-                    {
-                        result = JsonConvert.DeserializeObject<ObservableCollection<SchemeMaster>>(content.ReadAsStringAsync().Result);
-                    }
+                    result = JsonConvert.DeserializeObject<ObservableCollection<SchemeMaster>>(content.ReadAsStringAsync().Result);
                 }
                 SchemeList = new ObservableCollection<SchemeMaster>();
-                List<SchemeMaster> list1 = result.ToList();
-                foreach (var item in list1)
+                foreach (var item in result.ToList())
                 {
                     SchemeList.Add(new SchemeMaster()
                     {
@@ -458,7 +439,7 @@ namespace RENVATRA.Views
                 }
                 return result;
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -534,16 +515,12 @@ namespace RENVATRA.Views
                         URL = API_DOMAIN + "api/DailyCollectionAgentWiseCustomers?AgentID=" + Agen + "&BranchCode=ALL&SchemeCode=" + Scheme;
                     }
                 }
-                using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, URL))
+                using (HttpContent content = new HttpClient().GetAsync(URL).Result.Content)
                 {
-                    using (HttpContent content = new HttpClient().GetAsync(request.RequestUri).Result.Content)
-                    {
-                        result = JsonConvert.DeserializeObject<ObservableCollection<DailyCollectionAgentWiseCustomerList>>(content.ReadAsStringAsync().Result);
-                    }
+                    result = JsonConvert.DeserializeObject<ObservableCollection<DailyCollectionAgentWiseCustomerList>>(content.ReadAsStringAsync().Result);
                 }
                 CustomerList = new ObservableCollection<DailyCollectionAgentWiseCustomerList>();
-                List<DailyCollectionAgentWiseCustomerList> list1 = result.ToList();
-                foreach (var item in list1)
+                foreach (var item in result.ToList())
                 {
                     CustomerList.Add(new DailyCollectionAgentWiseCustomerList()
                     {
@@ -574,7 +551,7 @@ namespace RENVATRA.Views
                 }
                 return result;
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 return null;
             }

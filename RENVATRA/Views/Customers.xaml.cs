@@ -53,8 +53,7 @@ namespace RENVATRA.Views
         /// </summary>
         void ToolbarItem_Clicked(System.Object sender, System.EventArgs e)
         {
-            var mainpage = new MainPage();
-            Application.Current.MainPage = new NavigationPage(mainpage);
+            Application.Current.MainPage = new NavigationPage(new MainPage());
         }
 
 
@@ -87,7 +86,6 @@ namespace RENVATRA.Views
                 string AppApiUrl = "";
                 var RegID = Preferences.Get("RegID", 0);
                 var txtAgentID = Preferences.Get("BankCode", string.Empty);
-                var UserType = Preferences.Get("UserType", string.Empty);
                 AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=" + txtAgentID + "&RegID=" + RegID;
                 var apiRequest = new HttpRequestMessage(HttpMethod.Get, AppApiUrl);
                 var http = new HttpClient();
@@ -97,8 +95,7 @@ namespace RENVATRA.Views
                     ListItems = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(reader.ReadAsStringAsync().Result);
                 }
                 AgentList = new ObservableCollection<AgentMaster>();
-                var Items = ListItems.ToList();
-                foreach (var item in Items)
+                foreach (var item in ListItems.ToList())
                 {
                     // Each loop pass overwrites the value, so the last agent returned decides the
                     // branch. An empty list keeps the default "1002".
@@ -141,8 +138,7 @@ namespace RENVATRA.Views
                 BranchList = new ObservableCollection<BranchMaster>();
                 // If the body deserializes to null, ToList throws. The catch then returns null and
                 // leaves the picker's previous items in place.
-                var Items = ListItems.ToList();
-                foreach (var item in Items)
+                foreach (var item in ListItems.ToList())
                 {
                     BranchList.Add(new BranchMaster()
                     {
@@ -204,8 +200,7 @@ namespace RENVATRA.Views
                     ListItems = JsonConvert.DeserializeObject<ObservableCollection<SchemeMaster>>(reader.ReadAsStringAsync().Result);
                 }
                 SchemeList = new ObservableCollection<SchemeMaster>();
-                var Items = ListItems.ToList();
-                foreach (var item in Items)
+                foreach (var item in ListItems.ToList())
                 {
                     SchemeList.Add(new SchemeMaster()
                     {
@@ -262,8 +257,7 @@ namespace RENVATRA.Views
                     ListItems = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(reader.ReadAsStringAsync().Result);
                 }
                 AgentList = new ObservableCollection<AgentMaster>();
-                var Items = ListItems.ToList();
-                foreach (var item in Items)
+                foreach (var item in ListItems.ToList())
                 {
                     AgentList.Add(new AgentMaster()
                     {
@@ -339,8 +333,7 @@ namespace RENVATRA.Views
                 // A new collection is assigned on each load and handed to the grid directly, so
                 // earlier rows are replaced rather than merged.
                 MasterItems = new ObservableCollection<DailyCollectionAgentWiseCustomerList>();
-                var Items = ListItems.ToList();
-                foreach (var item in Items)
+                foreach (var item in ListItems.ToList())
                 {
                     MasterItems.Add(new DailyCollectionAgentWiseCustomerList()
                     {

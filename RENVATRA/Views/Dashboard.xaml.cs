@@ -31,10 +31,9 @@ namespace RENVATRA.Views
 
         private void ToolbarItem_Clicked(object sender, EventArgs e)
         {
-            var mainpage = new MainPage();
             // Replaces the whole root page instead of popping, so this Dashboard and its
             // navigation stack are discarded rather than returned to.
-            Application.Current.MainPage = new NavigationPage(mainpage);
+            Application.Current.MainPage = new NavigationPage(new MainPage());
         }
 
         /// <summary>

@@ -29,22 +29,20 @@ namespace RENVATRA.Views
 
             // Only an empty or null reply counts as a failed sign-in; any other text opens the
             // new-collection screen.
-            if (user == "" || string.IsNullOrEmpty(user))
+            if (string.IsNullOrEmpty(user))
             {
                 this.IsBusy = false;
                 await DisplayAlert("Alert", "Invalid User Name/Password", "OK");
             }
             else
             {
-                NewCollection NavigatePage = new NewCollection();
                 // Replacing MainPage rather than pushing leaves no way back to this page.
-                Application.Current.MainPage = new NavigationPage(NavigatePage);
+                Application.Current.MainPage = new NavigationPage(new NewCollection());
             }
         }
         void BtnForgot_Clicked(object sender, EventArgs e)
         {
-            ForgotPassword NavigatePage = new ForgotPassword();
-            Application.Current.MainPage = new NavigationPage(NavigatePage);
+            Application.Current.MainPage = new NavigationPage(new ForgotPassword());
         }
 
 

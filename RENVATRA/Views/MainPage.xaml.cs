@@ -47,52 +47,44 @@ namespace RENVATRA.Views
             switch (strTapped)
             {
                 case "My Profile":
-                    ViewProfile obj_profile = new ViewProfile();
                     // Replacing Application.Current.MainPage discards this MasterDetailPage and
                     // its menu; the new page is the root of a fresh NavigationPage with no back
                     // entry to the menu.
-                    Application.Current.MainPage = new NavigationPage(obj_profile);
+                    Application.Current.MainPage = new NavigationPage(new ViewProfile());
                     this.IsPresented = false;
                     break;
 
                 case "Dashboard":
-                    Dashboard obj_dash = new Dashboard();
-                    Application.Current.MainPage = new NavigationPage(obj_dash);
+                    Application.Current.MainPage = new NavigationPage(new Dashboard());
                     this.IsPresented = false;
                     break;
 
                 case "Collections":
-                    NewCollection obj_new = new NewCollection();
-                    Application.Current.MainPage = new NavigationPage(obj_new);
+                    Application.Current.MainPage = new NavigationPage(new NewCollection());
                     this.IsPresented = false;
                     break;
 
                 case "Collection History":
-                    CollectionHistory obj_history = new CollectionHistory();
-                    Application.Current.MainPage = new NavigationPage(obj_history);
+                    Application.Current.MainPage = new NavigationPage(new CollectionHistory());
                     this.IsPresented = false;
                     break;
 
                 case "Branches":
-                    Branches obj_branch = new Branches();
-                    Application.Current.MainPage = new NavigationPage(obj_branch);
+                    Application.Current.MainPage = new NavigationPage(new Branches());
                     this.IsPresented = false;
                     break;
                 case "Schemes":
-                    Schemes obj_scheme = new Schemes();
-                    Application.Current.MainPage = new NavigationPage(obj_scheme);
+                    Application.Current.MainPage = new NavigationPage(new Schemes());
                     this.IsPresented = false;
                     break;
 
                 case "Customers":
-                    Customers obj_cust = new Customers();
-                    Application.Current.MainPage = new NavigationPage(obj_cust);
+                    Application.Current.MainPage = new NavigationPage(new Customers());
                     this.IsPresented = false;
                     break;
 
                 case "Settings":
-                    ChangePassword obj_pass = new ChangePassword();
-                    Application.Current.MainPage = new NavigationPage(obj_pass);
+                    Application.Current.MainPage = new NavigationPage(new ChangePassword());
                     this.IsPresented = false;
                     break;
 
@@ -107,8 +99,7 @@ namespace RENVATRA.Views
                     Preferences.Set("Phone", string.Empty);
                     Preferences.Set("DeviceNo", string.Empty);
                     Preferences.Set("EMailID", string.Empty);
-                    LoginPage obj_login = new LoginPage();
-                    Application.Current.MainPage = new NavigationPage(obj_login);
+                    Application.Current.MainPage = new NavigationPage(new LoginPage());
                     this.IsPresented = false;
                     break;
             }

@@ -32,8 +32,7 @@ namespace RENVATRA.Views
             try
             {
                 GetBranchList();
-                string _strdt = DateTime.Now.ToString("dd-MMM-yyyy");
-                lblDate.Text = "Collection Date :" + _strdt;
+                lblDate.Text = "Collection Date :" + DateTime.Now.ToString("dd-MMM-yyyy");
                 drpBranch.SelectedIndex = 0;
                 txtACCNO.Text = "";
                 txtOSAmount.Text = "Outstanding Amount : 0";
@@ -61,8 +60,7 @@ namespace RENVATRA.Views
         }
         private void ToolbarItem_Clicked(object sender, EventArgs e)
         {
-            MainPage mp = new MainPage();
-            Application.Current.MainPage = new NavigationPage(mp);
+            Application.Current.MainPage = new NavigationPage(new MainPage());
         }
         private void ToolbarItem_Clicked_1(object sender, EventArgs e)
         {
@@ -142,9 +140,8 @@ namespace RENVATRA.Views
             }
             string api_url = API_DOMAIN + "api/PalmtechMasters?AgentCode=" + AgentID;
             ObservableCollection<PalmtechMasterDocNo> Items = null;
-            var request1 = new HttpRequestMessage(HttpMethod.Get, api_url);
             var Client1 = new HttpClient();
-            using (HttpContent content = Client1.GetAsync(request1.RequestUri).Result.Content)
+            using (HttpContent content = Client1.GetAsync(api_url).Result.Content)
             {
                 Items = JsonConvert.DeserializeObject<ObservableCollection<PalmtechMasterDocNo>>(content.ReadAsStringAsync().Result);
             }
@@ -187,9 +184,8 @@ namespace RENVATRA.Views
 
                     api_url = API_DOMAIN + "api/BranchMasters?BranchCode=" + BranchCode;
                 }
-                var request = new HttpRequestMessage(HttpMethod.Get, api_url);
                 var Client = new HttpClient();
-                using (HttpContent content = Client.GetAsync(request.RequestUri).Result.Content)
+                using (HttpContent content = Client.GetAsync(api_url).Result.Content)
                 {
                     Items = JsonConvert.DeserializeObject<ObservableCollection<BranchMaster>>(content.ReadAsStringAsync().Result);
                 }
@@ -207,7 +203,7 @@ namespace RENVATRA.Views
                 drpBranch.ItemsSource = BranchList;
                 return Items;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -221,11 +217,9 @@ namespace RENVATRA.Views
                 string api_url = "";
                 int RegID = Preferences.Get("RegID", 0);
                 var BankCode = Preferences.Get("BankCode", string.Empty);
-                var EntryStatus = Preferences.Get("UserType", string.Empty);
                 api_url = API_DOMAIN + "api/AgentMasters?AgentID=" + BankCode + "&RegID=" + RegID;
-                var request = new HttpRequestMessage(HttpMethod.Get, api_url);
                 var Client = new HttpClient();
-                using (HttpContent content = Client.GetAsync(request.RequestUri).Result.Content)
+                using (HttpContent content = Client.GetAsync(api_url).Result.Content)
                 {
                     Items = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(content.ReadAsStringAsync().Result);
                 }
@@ -236,7 +230,7 @@ namespace RENVATRA.Views
                 }
                 return BranchCode;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return BranchCode;
             }
@@ -264,9 +258,8 @@ namespace RENVATRA.Views
                 {
                     api_url = API_DOMAIN + "api/AgentMasters?BranchCode=" + BranchCode;
                 }
-                var request = new HttpRequestMessage(HttpMethod.Get, api_url);
                 var Client = new HttpClient();
-                using (HttpContent content = Client.GetAsync(request.RequestUri).Result.Content)
+                using (HttpContent content = Client.GetAsync(api_url).Result.Content)
                 {
                     Items = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(content.ReadAsStringAsync().Result);
                 }
@@ -289,7 +282,7 @@ namespace RENVATRA.Views
                 }
                 return Items;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -318,9 +311,8 @@ namespace RENVATRA.Views
                 {
                     api_url = API_DOMAIN + "api/SchemeMasters?BranchCode=" + BranchCode + "&SchemeType=AGENTS";
                 }
-                var request = new HttpRequestMessage(HttpMethod.Get, api_url);
                 var Client = new HttpClient();
-                using (HttpContent content = Client.GetAsync(request.RequestUri).Result.Content)
+                using (HttpContent content = Client.GetAsync(api_url).Result.Content)
                 {
                     Items = JsonConvert.DeserializeObject<ObservableCollection<SchemeMaster>>(content.ReadAsStringAsync().Result);
                 }
@@ -343,7 +335,7 @@ namespace RENVATRA.Views
                 }
                 return Items;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -434,9 +426,8 @@ namespace RENVATRA.Views
 
                 }
 
-                var request = new HttpRequestMessage(HttpMethod.Get, api_url);
                 var Client = new HttpClient();
-                using (HttpContent content = Client.GetAsync(request.RequestUri).Result.Content)
+                using (HttpContent content = Client.GetAsync(api_url).Result.Content)
                 {
                     Items = JsonConvert.DeserializeObject<ObservableCollection<DailyCollectionAgentWiseCustomerList>>(content.ReadAsStringAsync().Result);
                 }
@@ -477,7 +468,7 @@ namespace RENVATRA.Views
                 }
                 return Items;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -497,7 +488,6 @@ namespace RENVATRA.Views
                 {
                     NextCollectionNo();
                     int AgentID = 0;
-                    var User_code = Preferences.Get("User_Code", string.Empty);
                     string BranchCode = "ALL";
                     var Agent_Name = "";
                     var CustomerNo = "";
@@ -558,9 +548,7 @@ namespace RENVATRA.Views
                                         "&Amount=" + Uri.EscapeDataString(txtAmount.Text) + "&AgentCode=" + AgentID + "&AgentName=" + Uri.EscapeDataString(Agent_Name) + "&DocNo=" +
                                         Uri.EscapeDataString(txtCollectionNo.Text) + "&CustomerNo=" + Uri.EscapeDataString(CustomerNo) + "&VoucherCode=" + VoucherCode + "&Remarks=Collected";
                         api_url += request_url;
-                        var request = new HttpRequestMessage(HttpMethod.Post, api_url);
-                        request.Content = new FormUrlEncodedContent(postData);
-                        Task<HttpResponseMessage> Posttask = client.PostAsync(api_url, request.Content);
+                        Task<HttpResponseMessage> Posttask = client.PostAsync(api_url, new FormUrlEncodedContent(postData));
                         Posttask.GetAwaiter().GetResult();
                         if (Posttask.Result.IsSuccessStatusCode)
                         {
@@ -615,8 +603,7 @@ namespace RENVATRA.Views
         {
             try
             {
-                string _strdt = DateTime.Now.ToString("dd-MMM-yyyy");
-                lblDate.Text = "Collection Date :" + _strdt;
+                lblDate.Text = "Collection Date :" + DateTime.Now.ToString("dd-MMM-yyyy");
                 drpBranch.SelectedIndex = 0;
                
                 CustomerList = new ObservableCollection<DailyCollectionAgentWiseCustomerList>();

@@ -57,9 +57,7 @@ namespace RENVATRA.Views
 
         private void ToolbarItem_Clicked(object sender, EventArgs e)
         {
-            var page = new MainPage();
-
-            Application.Current.MainPage = new NavigationPage(page);
+            Application.Current.MainPage = new NavigationPage(new MainPage());
         }
 
         public ObservableCollection<SchemeMaster> GetMasterItems(bool AgentWise)
@@ -81,22 +79,18 @@ namespace RENVATRA.Views
                     myUri = API_DOMAIN + "api/SchemeMasters?BranchCode=ALL&SchemeType=AGENTS";
                 }
 
-                var request = new HttpRequestMessage(HttpMethod.Get, myUri);
-
                 var client = new HttpClient();
 
                 // Blocking on .Result runs the request synchronously from the constructor, so the
                 // page is not shown until the response arrives or fails.
-                using (HttpContent content = client.GetAsync(request.RequestUri).Result.Content)
+                using (HttpContent content = client.GetAsync(myUri).Result.Content)
                 {
                     results = JsonConvert.DeserializeObject<ObservableCollection<SchemeMaster>>(content.ReadAsStringAsync().Result);
                 }
 
                 MasterItems = new ObservableCollection<SchemeMaster>();
 
-                List<SchemeMaster> listResults = results.ToList();
-
-                foreach (SchemeMaster results1 in listResults)
+                foreach (SchemeMaster results1 in results.ToList())
                 {
                     MasterItems.Add(new SchemeMaster
                     {
