@@ -69,7 +69,7 @@ namespace RENVATRA.Views
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(_content.ReadAsStringAsync().Result);
                     }
-                    string CustNo = "";string _D="";decimal _F = 0; int i = 0;
+                    string CustNo = "";string DateText="";decimal Total = 0; int i = 0;
                     PendingCollectionList = new ObservableCollection<AgentCollectionHistory>();
                     // ToList takes a snapshot of the list. The loop then builds a new display list
                     // and leaves the deserialized list unchanged. That unchanged list is what the
@@ -83,11 +83,11 @@ namespace RENVATRA.Views
                         CustNo = _AgentCollection.patmAccountNo.Substring((_AgentCollection.patmAccountNo.Length - 4), 4);
                         // The entry date is shown as a "dd-MM-yy" string, and each row keeps it
                         // without the time of day, so the grid sort groups rows by day.
-                        _D = _AgentCollection.EntryDate.ToString("dd-MM-yy");
+                        DateText = _AgentCollection.EntryDate.ToString("dd-MM-yy");
                         // The running total is summed over every row the service returns, before
                         // any sorting. Because it is a decimal, amounts add exactly. An empty list
                         // gives "Total Collection : 0".
-                        _F = _F + _AgentCollection.patmRemittanceAmount;
+                        Total = Total + _AgentCollection.patmRemittanceAmount;
                         // The row number is 1-based and follows the order the service returns. It
                         // is stored in patmRemark2 before the grid is sorted by EntryDate, so the
                         // shown numbers can be out of sequence once sorted.
@@ -106,7 +106,7 @@ namespace RENVATRA.Views
                             patmDueDate = _AgentCollection.patmDueDate,
                             patmRemittanceAmount = _AgentCollection.patmRemittanceAmount,
                             patmBalance = _AgentCollection.patmBalance,
-                            patmRemark1 = _D,
+                            patmRemark1 = DateText,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
                             EntryDate = _AgentCollection.EntryDate.Date
@@ -115,7 +115,7 @@ namespace RENVATRA.Views
                     // The grid is bound to the sorted sequence, not to the ObservableCollection
                     // itself, so later changes to PendingCollectionList do not reach the grid.
                     dgReport.ItemsSource = PendingCollectionList.OrderBy(x => x.EntryDate);
-                    this.lblReportTitle.Text = "Total Collection : " + _F;
+                    this.lblReportTitle.Text = "Total Collection : " + Total;
                 }
                 else if (status == "Accepted")
                 {
@@ -134,15 +134,15 @@ namespace RENVATRA.Views
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(_content.ReadAsStringAsync().Result);
                     }
-                    string CustNo = ""; string _D = ""; decimal _F = 0; int i = 0;
+                    string CustNo = ""; string DateText = ""; decimal Total = 0; int i = 0;
                     AcceptedCollectionList = new ObservableCollection<AgentCollectionHistory>();
                     // This is the same shaping as in the Pending branch, but it fills
                     // AcceptedCollectionList and its own grid and label.
                     foreach (var _AgentCollection in _AgentCollectionHistoryList.ToList())
                     {
                         CustNo = _AgentCollection.patmAccountNo.Substring((_AgentCollection.patmAccountNo.Length - 4), 4);
-                        _D = _AgentCollection.EntryDate.ToString("dd-MM-yy");
-                        _F = _F + _AgentCollection.patmRemittanceAmount;
+                        DateText = _AgentCollection.EntryDate.ToString("dd-MM-yy");
+                        Total = Total + _AgentCollection.patmRemittanceAmount;
                         i = i + 1;
                         AcceptedCollectionList.Add(new AgentCollectionHistory
                         {
@@ -158,14 +158,14 @@ namespace RENVATRA.Views
                             patmDueDate = _AgentCollection.patmDueDate,
                             patmRemittanceAmount = _AgentCollection.patmRemittanceAmount,
                             patmBalance = _AgentCollection.patmBalance,
-                            patmRemark1 = _D,
+                            patmRemark1 = DateText,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
                             EntryDate = _AgentCollection.EntryDate.Date
                         });
                     }
                     dgAccepted.ItemsSource = AcceptedCollectionList.OrderBy(x => x.EntryDate);
-                    this.lblReportTitleAccepted.Text = "Total Collection : " + _F;
+                    this.lblReportTitleAccepted.Text = "Total Collection : " + Total;
                 }
                 // The method returns the raw service list, not the reshaped display rows. A status
                 // other than "Pending" or "Accepted" returns null and leaves the grids untouched.
@@ -220,7 +220,7 @@ namespace RENVATRA.Views
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
-                    string CustNo=""; string _D="";decimal _F = 0; 
+                    string CustNo=""; string DateText="";decimal Total = 0; 
                     PendingCollectionList = new ObservableCollection<AgentCollectionHistory>();
                     // Unlike today's lists, the customer filter applies here because AccNo comes
                     // from drpCustomer.
@@ -229,8 +229,8 @@ namespace RENVATRA.Views
                     {
                         
                         CustNo = _AgentCollection.patmAccountNo.Substring((_AgentCollection.patmAccountNo.Length - 4), 4);
-                        _D = _AgentCollection.EntryDate.ToString("dd-MM-yy");
-                        _F = _F + _AgentCollection.patmRemittanceAmount;
+                        DateText = _AgentCollection.EntryDate.ToString("dd-MM-yy");
+                        Total = Total + _AgentCollection.patmRemittanceAmount;
                         i = i + 1;
                         PendingCollectionList.Add(new AgentCollectionHistory
                         {
@@ -246,14 +246,14 @@ namespace RENVATRA.Views
                             patmDueDate = _AgentCollection.patmDueDate,
                             patmRemittanceAmount = _AgentCollection.patmRemittanceAmount,
                             patmBalance = _AgentCollection.patmBalance,
-                            patmRemark1 = _D,
+                            patmRemark1 = DateText,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
                             EntryDate = _AgentCollection.EntryDate.Date
                         });
                     }
                     dgReport.ItemsSource = PendingCollectionList.OrderBy(x => x.EntryDate);
-                    this.lblReportTitle.Text = "Total Collection : " + _F;
+                    this.lblReportTitle.Text = "Total Collection : " + Total;
                 }
                 else if (status == "Accepted")
                 {
@@ -272,13 +272,13 @@ namespace RENVATRA.Views
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
-                    string CustNo = ""; string _D = "";  decimal _F = 0;int i = 0;
+                    string CustNo = ""; string DateText = "";  decimal Total = 0;int i = 0;
                     AcceptedCollectionList = new ObservableCollection<AgentCollectionHistory>();
                     foreach (var _AgentCollection in _AgentCollectionHistoryList.ToList())
                     {
                         CustNo = _AgentCollection.patmAccountNo.Substring((_AgentCollection.patmAccountNo.Length - 4), 4);
-                        _D = _AgentCollection.EntryDate.ToString("dd-MM-yy");
-                        _F = _F + _AgentCollection.patmRemittanceAmount;
+                        DateText = _AgentCollection.EntryDate.ToString("dd-MM-yy");
+                        Total = Total + _AgentCollection.patmRemittanceAmount;
                         i = i + 1;
                         AcceptedCollectionList.Add(new AgentCollectionHistory
                         {
@@ -294,14 +294,14 @@ namespace RENVATRA.Views
                             patmDueDate = _AgentCollection.patmDueDate,
                             patmRemittanceAmount = _AgentCollection.patmRemittanceAmount,
                             patmBalance = _AgentCollection.patmBalance,
-                            patmRemark1 = _D,
+                            patmRemark1 = DateText,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
                             EntryDate = _AgentCollection.EntryDate.Date
                         });
                     }
                     dgAccepted.ItemsSource = AcceptedCollectionList.OrderBy(x => x.EntryDate);
-                    this.lblReportTitleAccepted.Text = "Total Collection : " + _F;
+                    this.lblReportTitleAccepted.Text = "Total Collection : " + Total;
                 }
                 else
                 {
@@ -337,14 +337,14 @@ namespace RENVATRA.Views
                     {
                         _AgentCollectionHistoryList = JsonConvert.DeserializeObject<ObservableCollection<AgentCollectionHistory>>(await _content.ReadAsStringAsync());
                     }
-                    string CustNo = ""; string _D = ""; decimal _F = 0;
+                    string CustNo = ""; string DateText = ""; decimal Total = 0;
                     AccountedCollectionList = new ObservableCollection<AgentCollectionHistory>();
                     int i = 0;
                     foreach (var _AgentCollection in _AgentCollectionHistoryList.ToList())
                     {
                         CustNo = _AgentCollection.patmAccountNo.Substring((_AgentCollection.patmAccountNo.Length - 4), 4);
-                        _D = _AgentCollection.EntryDate.ToString("dd-MM-yy");
-                        _F = _F + _AgentCollection.patmRemittanceAmount;
+                        DateText = _AgentCollection.EntryDate.ToString("dd-MM-yy");
+                        Total = Total + _AgentCollection.patmRemittanceAmount;
                         i = i + 1;
                         AccountedCollectionList.Add(new AgentCollectionHistory
                         {
@@ -360,7 +360,7 @@ namespace RENVATRA.Views
                             patmDueDate = _AgentCollection.patmDueDate,
                             patmRemittanceAmount = _AgentCollection.patmRemittanceAmount,
                             patmBalance = _AgentCollection.patmBalance,
-                            patmRemark1 = _D,
+                            patmRemark1 = DateText,
                             patmRemark2 = i.ToString(),
                             patmStatus = _AgentCollection.patmStatus,
                             EntryDate = _AgentCollection.EntryDate.Date
@@ -368,7 +368,7 @@ namespace RENVATRA.Views
                     }
                     // The history grid and its total are bound the same way as the other two tabs.
                     dgHistory.ItemsSource = AccountedCollectionList.OrderBy(x => x.EntryDate);
-                    this.lblReportTitleH.Text = "Total Collection : " + _F;
+                    this.lblReportTitleH.Text = "Total Collection : " + Total;
 
                 }
                 // Only the list for the requested status comes back. Callers that want both lists

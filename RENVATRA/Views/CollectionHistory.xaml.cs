@@ -45,7 +45,7 @@ namespace RENVATRA.Views
             int Year, Year2;
             Year = DateTime.Today.Date.Year;
             Year2 = Year + 1;
-            MonthList = new System.Collections.ObjectModel.ObservableCollection<MonthOfTrans>
+            MonthList = new ObservableCollection<MonthOfTrans>
             {
                 
                 new MonthOfTrans{ MonthOf = 4,MonthName = "Apr-"+ Year},
@@ -267,8 +267,8 @@ namespace RENVATRA.Views
                 
                 string URL = "";
                 int RegID = Preferences.Get("RegID", 0);
-                string UserID = Preferences.Get("BankCode", string.Empty);
-                URL = API_DOMAIN + "api/AgentMasters?AgentID=" + UserID + "&RegID=" + RegID;
+                string AgentID = Preferences.Get("BankCode", string.Empty);
+                URL = API_DOMAIN + "api/AgentMasters?AgentID=" + AgentID + "&RegID=" + RegID;
                 using (HttpContent content = new HttpClient().GetAsync(URL).Result.Content)
                 {
                     result = JsonConvert.DeserializeObject<ObservableCollection<AgentMaster>>(content.ReadAsStringAsync().Result);
@@ -465,11 +465,11 @@ namespace RENVATRA.Views
                 if (drpAgent.SelectedIndex != -1)
                 {
 
-                    var getScemeData = from s in AgentList
+                    var getAgentData = from s in AgentList
                                        where s.agenFirstName == drpAgent.Items[drpAgent.SelectedIndex]
                                        select s;
 
-                    foreach (var item in getScemeData)
+                    foreach (var item in getAgentData)
                     {
                         Agen = item.agenCode;
                     }
@@ -478,11 +478,11 @@ namespace RENVATRA.Views
                 if (drpScheme.SelectedIndex != -1)
                 {
 
-                    var getScemeData = from s in SchemeList
+                    var getSchemeData = from s in SchemeList
                                        where s.scheName == drpScheme.Items[drpScheme.SelectedIndex]
                                        select s;
 
-                    foreach (var item in getScemeData)
+                    foreach (var item in getSchemeData)
                     {
                         Scheme = item.scheCode;
                     }

@@ -85,8 +85,8 @@ namespace RENVATRA.Views
             {
                 string AppApiUrl = "";
                 var RegID = Preferences.Get("RegID", 0);
-                var txtAgentID = Preferences.Get("BankCode", string.Empty);
-                AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=" + txtAgentID + "&RegID=" + RegID;
+                var AgentID = Preferences.Get("BankCode", string.Empty);
+                AppApiUrl = API_DOMAIN + "api/AgentMasters?AgentID=" + AgentID + "&RegID=" + RegID;
                 var apiRequest = new HttpRequestMessage(HttpMethod.Get, AppApiUrl);
                 var http = new HttpClient();
                 var response = http.SendAsync(apiRequest);
@@ -176,8 +176,8 @@ namespace RENVATRA.Views
                     // Branches are looked up by the text the picker shows, which is branName. If
                     // several branches share a name, the last match wins. If none match,
                     // BranchCode stays "ALL".
-                    var Schedetails = BranchList.Where((w) => w.branName == drpBranch.Items[drpBranch.SelectedIndex]).ToList();
-                    foreach (var item in Schedetails) { BranchCode = item.branCode; }
+                    var BranchDetails = BranchList.Where((w) => w.branName == drpBranch.Items[drpBranch.SelectedIndex]).ToList();
+                    foreach (var item in BranchDetails) { BranchCode = item.branCode; }
                 }
 
                 var UserType = Preferences.Get("UserType", string.Empty);
@@ -236,8 +236,8 @@ namespace RENVATRA.Views
                 string BranchCode = "ALL";
                 if (drpBranch.SelectedIndex != -1)
                 {
-                    var AgentDetails = BranchList.Where((w) => w.branName == drpBranch.Items[drpBranch.SelectedIndex]).ToList();
-                    foreach (var item in AgentDetails) { BranchCode = item.branCode; }
+                    var BranchDetails = BranchList.Where((w) => w.branName == drpBranch.Items[drpBranch.SelectedIndex]).ToList();
+                    foreach (var item in BranchDetails) { BranchCode = item.branCode; }
                 }
                 if (Preferences.Get("UserType", string.Empty).Contains("AGENT"))
                 {

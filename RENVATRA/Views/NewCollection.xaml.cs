@@ -140,8 +140,8 @@ namespace RENVATRA.Views
             }
             string api_url = API_DOMAIN + "api/PalmtechMasters?AgentCode=" + AgentID;
             ObservableCollection<PalmtechMasterDocNo> Items = null;
-            var Client1 = new HttpClient();
-            using (HttpContent content = Client1.GetAsync(api_url).Result.Content)
+            var Client = new HttpClient();
+            using (HttpContent content = Client.GetAsync(api_url).Result.Content)
             {
                 Items = JsonConvert.DeserializeObject<ObservableCollection<PalmtechMasterDocNo>>(content.ReadAsStringAsync().Result);
             }

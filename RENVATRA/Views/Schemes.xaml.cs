@@ -90,15 +90,15 @@ namespace RENVATRA.Views
 
                 MasterItems = new ObservableCollection<SchemeMaster>();
 
-                foreach (SchemeMaster results1 in results.ToList())
+                foreach (SchemeMaster item in results.ToList())
                 {
                     MasterItems.Add(new SchemeMaster
                     {
-                        scheCode = results1.scheCode,
-                        scheName = results1.scheName,
-                        BranchPNTR = results1.BranchPNTR,
-                        EntryStatus = results1.EntryStatus,
-                        scheRemarks1 = results1.scheRemarks1
+                        scheCode = item.scheCode,
+                        scheName = item.scheName,
+                        BranchPNTR = item.BranchPNTR,
+                        EntryStatus = item.EntryStatus,
+                        scheRemarks1 = item.scheRemarks1
                     });
                 }
 

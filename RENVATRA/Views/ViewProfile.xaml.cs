@@ -42,11 +42,11 @@ namespace RENVATRA.Views {
                                     },
                                 };
 
-                List<AgentProfile> ls1 = ProfileList.ToList();
+                List<AgentProfile> Profiles = ProfileList.ToList();
                 // ProfileList is left as an empty collection; the labels are filled directly from
                 // the copied items rather than through binding.
                 ProfileList = new ObservableCollection<AgentProfile>();
-                foreach (AgentProfile item in ls1) {
+                foreach (AgentProfile item in Profiles) {
                     // Each item overwrites the same labels, so with several items the last one is
                     // what shows.
                     lblProfileName.Text = item.ProfileName;
